@@ -1,0 +1,418 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.Windows.Forms.VisualStyles;
+
+using DVDVideoSoft.AppFx;
+using DVDVideoSoft.AppFxApi;
+using DVDVideoSoft.Controls;
+using DVDVideoSoft.PresetEditor;
+using DVDVideoSoft.Utils;
+using DVDVideoSoft.VideoUtils;
+using DVDVideoSoft.AVConverter;
+using DVDVideoSoft.DialogForms;
+
+
+namespace FreeVideoToApp
+{
+	public sealed partial class Main : DvsMain
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void SetCulture(string culture)
+		{
+			if (Log.IsTraceEnabled)
+			{
+				Log.Trace(string.Concat("Culture changed for ", culture));
+			}
+			Text = GetAppTitleWithVersion();
+			if (this.U7eBh1OXgs.Initialized)
+			{
+				QI3sYkBZclpwK09VK8h(this.U7eBh1OXgs, m.Categories.Count == 1 && m.Categories[0] == s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(2560));
+			}
+			ArN71xTKn().SetCaptionBase(Res.GetString("uiProgressDlgTitleConverting"), true);
+			// The handler is detached while Y0UA2DVe2 runs and attached again afterwards, so the
+			// list refill does not fire ah.
+			XX4VpZQK28.SelectedIndexChanged -= new EventHandler(this.ah);
+			Y0UA2DVe2();
+			XX4VpZQK28.SelectedIndexChanged += new EventHandler(this.ah);
+			if (this.U7eBh1OXgs.Initialized)
+			{
+				this.U7eBh1OXgs.SetTheme(themeLoader.IsBorderless);
+				this.U7eBh1OXgs.AdjustOnDpiChange();
+			}
+			if (Log.IsTraceEnabled)
+			{
+				Log.Trace(s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(2566));
+			}
+			n.DoAction(Defs.ACT.OnCultureChanged, this, hasShown, null);
+			// Running this only with items present refreshes text tied to the list after a culture
+			// change.
+			if (NhKBXOYvr9.Items.Count > 0)
+			{
+				qmEyrDcIg(NhKBXOYvr9, new EventArgs());
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void SetTheme(bool createBackgrounds)
+		{
+			if (!themeLoader.Loaded)
+			{
+				return;
+			}
+			NhKBXOYvr9.BorderStyle = themeLoader.IsBorderless ? BorderStyle.None : BorderStyle.Fixed3D;
+			OwdBnsCKq1.BorderStyle = (themeLoader.IsBorderless ? BorderStyle.None : BorderStyle.Fixed3D);
+			base.SetTheme(createBackgrounds);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ConvertItems(IList<ConversionItem> items)
+		{
+			if (Log.IsDebugEnabled)
+			{
+				Log.Debug("ConvertItems.");
+			}
+			bool isMp3 = GetSelectedPreset().Extension.ToLower() == AudioFormat.GetFormatExt(AudioFormat.ID.MP3);
+			bool useItunesPlaylistCreation = false;
+			try
+			{
+				useItunesPlaylistCreation = IsItunesAllowed()
+					&& qteBHjcJxq.GetInt(Defs.PN.CreateITunesPlaylist.ToString()) == 1;
+			}
+			catch
+			{
+			}
+
+			bool flag = false;
+			try
+			{
+				flag = FormattingFunctions.IsTrueValue(propman[Main.iTunesPlaylistEnabled_PN]);
+			}
+			catch
+			{
+			}
+
+			// The playlist is created only when every condition holds: it is allowed, the setting
+			// is 1, the property is true, and the preset output matches. A failed read counts as
+			// off.
+			useItunesPlaylistCreation &= flag;
+			useItunesPlaylistCreation &= isMp3
+				|| GetSelectedPreset().Extension.ToLower() == s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(2666);
+
+			sEbB8w9JXt = ArN71xTKn();
+			sEbB8w9JXt.SetProgress(1);
+			sEbB8w9JXt.SetTotalProgress(1);
+			Preset selectedPreset = GetSelectedPreset();
+			if (Log.IsInfoEnabled)
+			{
+				Log.Info(string.Format("\r\nFile added by extension to conversion list\r\nPreset: {0}\r\nDestination: {1}", selectedPreset.Name, selectedPreset.Description));
+			}
+			rhTIug42P().Convert(items, selectedPreset, useItunesPlaylistCreation);
+			if (Log.IsDebugEnabled)
+			{
+				Log.Debug("ConvertItems done.");
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[System.Runtime.CompilerServices.SpecialName]
+		private Preset GetSelectedPreset()
+		{
+			if (s9qVeStBPj.SelectedItem == null)
+			{
+				return null;
+			}
+			return (s9qVeStBPj.SelectedItem as CustomListItem<CustomListItemRow>).Object as Preset;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private ConversionItem ApplyDefaultOutFilename(ConversionItem conversionItem)
+		{
+			conversionItem.OutFileName = Path.Combine(vCBf2Dyre(), FileUtils.MakeSafeName(lawFsowWq().MakeName(Path.GetFileName(conversionItem.FileName), true)));
+			return conversionItem;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private ConversionItem PreProcessConvertedItem(int i, string extension, bool selectedItemsOnly, List<string> addedNames)
+		{
+			// With selectedItemsOnly, i indexes SelectedItems, otherwise Items, and the Tag must
+			// hold a ConversionItem. The item from the list is changed in place, not copied.
+			ConversionItem conversionItem = selectedItemsOnly ? (ConversionItem)NhKBXOYvr9.SelectedItems[i].Tag : (ConversionItem)NhKBXOYvr9.Items[i].Tag;
+			ApplyDefaultOutFilename(conversionItem);
+			// Only an existing file on disk triggers the index here; same-batch clashes are
+			// handled by the addedNames check below.
+			if (File.Exists(conversionItem.OutFileName))
+			{
+				conversionItem.OutFileName = FileUtils.AppendIndexToFileName(conversionItem.OutFileName);
+			}
+			string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(conversionItem.OutFileName);
+			if (addedNames.Contains(fileNameWithoutExtension))
+			{
+				// A name already given to an earlier item in this batch gets an index too, because
+				// those outputs are not on disk yet and File.Exists cannot see them. The folder
+				// and extension are taken from the current OutFileName and put back around the
+				// indexed base name.
+				conversionItem.OutFileName = Path.GetDirectoryName(conversionItem.OutFileName) + "\\" + FileUtils.AppendIndexToFileName(fileNameWithoutExtension) + Path.GetExtension(conversionItem.OutFileName);
+			}
+			// The extension is compared case-insensitively, so "Song.MP3" is kept for ".mp3", and
+			// only a real mismatch is replaced with the preset's extension.
+			if (Path.GetExtension(conversionItem.OutFileName).ToLower() != extension.ToLower())
+			{
+				conversionItem.OutFileName = Path.ChangeExtension(conversionItem.OutFileName, extension);
+			}
+			return conversionItem;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ApplyConvertedItems(IList<ConversionItem> items)
+		{
+			for (int i = 0; i < NhKBXOYvr9.SelectedItems.Count; i++)
+			{
+				// The items must be in SelectedItems order with at least as many entries, as
+				// GetConversionItems(true) returns them.
+				NhKBXOYvr9.SelectedItems[i].Tag = items[i];
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private IList<ConversionItem> GetConversionItems(bool selectedItemsOnly)
+		{
+			List<ConversionItem> list = new List<ConversionItem>();
+			// A selected preset is required here; with no selection this is null and the loop
+			// throws on preset.Extension.
+			Preset preset = GetSelectedPreset();
+			List<string> list2 = new List<string>();
+			if (selectedItemsOnly)
+			{
+				for (int i = 0; i < NhKBXOYvr9.SelectedItems.Count; i++)
+				{
+					list.Add(PreProcessConvertedItem(i, preset.Extension, selectedItemsOnly, list2));
+					// Each base name is recorded only after that item is processed, so an item is
+					// checked against earlier items alone. list[i] is the item just added, since
+					// one item is appended per pass.
+					list2.Add(Path.GetFileNameWithoutExtension(list[i].OutFileName));
+				}
+			}
+			else
+			{
+				for (int num2 = 0; num2 < NhKBXOYvr9.Items.Count; num2++)
+				{
+					list.Add(PreProcessConvertedItem(num2, preset.Extension, selectedItemsOnly, list2));
+					list2.Add(Path.GetFileNameWithoutExtension(list[num2].OutFileName));
+				}
+			}
+			return list;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void AddItemToList(string fileName)
+		{
+			foreach (ListViewItem listViewItem2 in NhKBXOYvr9.Items)
+			{
+				// Duplicates are found by a case-insensitive compare of the full path with the
+				// Tag's string form.
+				if (string.Compare(listViewItem2.Tag.ToString(), fileName, true) == 0)
+				{
+					throw new FileAdditionException("", FileAdditionException.ErrorTypeEnum.AlreadyExist);
+				}
+			}
+
+			rhTIug42P().Open(fileName);
+			double num2 = -1d;
+			ConversionInfo conversionInfo = new ConversionInfo();
+			try
+			{
+				conversionInfo.SelectedVideoTrackId = rhTIug42P().FirstVideoTrackIndex;
+			}
+			catch (Exception ex2)
+			{
+				if (Log.IsErrorEnabled)
+				{
+					Log.Error(string.Concat("\r\nSetting selected video track error:", ex2.Message));
+				}
+			}
+			try
+			{
+				num2 = EUJBkQwck5.Duration;
+				conversionInfo.Duration = num2;
+				conversionInfo.OriginalFrameRate = EUJBkQwck5.OriginalFrameRate;
+			}
+			catch (Exception ex)
+			{
+				if (Log.IsErrorEnabled)
+				{
+					Log.Error(string.Concat(s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(2814), ex.Message));
+				}
+			}
+
+			string text;
+			// -1 is the sentinel set before the duration read, so it stays only when reading
+			// Duration threw.
+			if (num2 == -1d)
+			{
+				text = s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(2914);
+			}
+			else
+			{
+				// Duration is in seconds; one second is 10^7 ticks, so 125.5 becomes a TimeSpan of
+				// 00:02:05.5000000. The first 8 characters keep "hh:mm:ss" and drop the fraction.
+				// TimeSpan.ToString only yields at least 8 characters below one day; at a day or
+				// more it starts with a day count, so the cut text is not hours.
+				TimeSpan duration = new TimeSpan((long)(num2 * Math.Pow(10d, 7d)));
+				text = duration.ToString().Substring(0, 8);
+			}
+
+			if (Log.IsInfoEnabled)
+			{
+				StringBuilder message = new StringBuilder();
+				double num5 = new FileInfo(fileName).Length / 1024f / 1024f;
+				message.AppendFormat("\r\nFile3 added to list:\r\nfileName:{0}\r\nduration:{1}\r\nsize:{2}MB", fileName, num2.ToString(), num5);
+				Log.Info(message.ToString());
+			}
+
+			ListViewItem listViewItem = NhKBXOYvr9.Items.Add(fileName);
+			listViewItem.SubItems.Add(text);
+			lawFsowWq().Extension = GetMakenameExtension();
+			TrackSet tracks = rhTIug42P().GetAudioTracks() as TrackSet;
+			// The audio tracks are read before Close, since they come from the file opened above.
+			rhTIug42P().Close();
+			// With tracks, audio track 0 is selected; without any, the selected id list is handed
+			// to the other branch.
+			if (tracks.Tracks.Count > 0)
+			{
+				conversionInfo.SelectedAudioTrackIds[0] = 0;
+			}
+			else
+			{
+				XV2nBvBNh240gqxS9wD(conversionInfo.SelectedAudioTrackIds);
+			}
+
+			if (PfyRqUj3u() != null && DVDVideoSoft.Utils.VideoDefs.IsTaggableFormat(fileName))
+			{
+				try
+				{
+					TagsInfo tagsInfo = (PfyRqUj3u() as IMediaTagsReader).Read(fileName);
+					if (tagsInfo != null)
+					{
+						conversionInfo.Album = tagsInfo.Album;
+						conversionInfo.Artist = tagsInfo.Artist;
+						conversionInfo.ArtworkFileName = tagsInfo.ArtworkFileName;
+						conversionInfo.Comment = tagsInfo.Comment;
+						conversionInfo.Genre = tagsInfo.Genre;
+						conversionInfo.Title = tagsInfo.Title;
+						conversionInfo.Track = tagsInfo.Track;
+						conversionInfo.Year = tagsInfo.Year;
+					}
+				}
+				catch (Exception ex3)
+				{
+					if (Log.IsErrorEnabled)
+					{
+						Log.Error(string.Concat("\r\nGetting tags from file error:", ex3.Message));
+					}
+				}
+			}
+
+			// The Tag is replaced by a ConversionItem only after the tags are read; until then it
+			// holds no item for this row.
+			listViewItem.Tag = new ConversionItem(fileName, Path.GetFileName(fileName), conversionInfo, tracks);
+			GSlBZdBWoA = ay(listViewItem);
+			if (Log.IsTraceEnabled)
+			{
+				Log.Trace("~AddItemToList()");
+			}
+			n.DoAction(Defs.ACT.AddItem, this, null, null);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private bool IsItunesAllowed()
+		{
+			// The result is cached in a nullable field, so the install check runs once. A failing
+			// check is cached as false and not tried again.
+			if (pnUB0Ja87e != null)
+			{
+				return (bool)pnUB0Ja87e;
+			}
+			pnUB0Ja87e = false;
+			try
+			{
+				pnUB0Ja87e = iTunesHelper.IsITtunesInstalled;
+			}
+			catch
+			{
+			}
+			return (bool)pnUB0Ja87e;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private string GetMakenameExtension()
+		{
+			Preset selectedPreset = GetSelectedPreset();
+			string result;
+			if (selectedPreset != (Preset)null)
+			{
+				result = selectedPreset.Extension;
+			}
+			else
+			{
+				result = "";
+			}
+			return result;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private ConversionItem GetSelectedConversionItem()
+		{
+			if (NhKBXOYvr9.SelectedItems.Count != 1)
+			{
+				return null;
+			}
+			return (ConversionItem)NhKBXOYvr9.SelectedItems[0].Tag;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SelectPreset(Preset selPreset)
+		{
+			int index = s9qVeStBPj.IndexOf(selPreset);
+			if (index == -1)
+			{
+				index = m.Presets.IndexOf(selPreset);
+				if (index == -1)
+				{
+					return;
+				}
+				// If the preset is not in the visible list, its category is selected first, which
+				// should refill the list so the second lookup can find it.
+				XX4VpZQK28.SelectedIndex = St3kbhKGj(selPreset.Category);
+				index = s9qVeStBPj.IndexOf(selPreset);
+			}
+			s9qVeStBPj.SelectedIndex = index;
+			ar(s9qVeStBPj);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void dlgPath_Click(object sender, EventArgs e)
+		{
+			if (T5OBTLIQBH.ShowDialog() != DialogResult.OK)
+			{
+				return;
+			}
+			OwdBnsCKq1.Text = T5OBTLIQBH.SelectedPath;
+			YYulqFBAapNwJt48Xvg(OwdBnsCKq1);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void btnOpenFolder_Click(object sender, EventArgs e)
+		{
+			string text = vCBf2Dyre();
+			ba(text);
+			FileUtils.OpenDirectory(text);
+		}
+	}
+}
