@@ -1,0 +1,89 @@
+using System.Drawing;
+using System.Globalization;
+using System.Threading;
+using System.Windows.Forms;
+using AlnoZa.AppFx;
+using AlnoZa.Utils;
+
+namespace AlnoZa.DialogForms
+{
+    /// <summary>
+    /// The options dialog: language, shut down when done, keep temporary files. OK keeps them in
+    /// the program's settings and announces a new language.
+    /// </summary>
+    public partial class FormOptions : LocalizableForm
+    {
+        public delegate void CurrentCultureChangedHandler(string culture);
+
+        public event CurrentCultureChangedHandler CultureChanged;
+
+        private static readonly string[] Cultures = { "en-US", "de-DE", "es-ES", "fr-FR", "it-IT", "ru-RU" };
+        private readonly Regedit registry;
+        private readonly ComboBox comboBoxLanguage = new ComboBox();
+        private readonly CheckBox checkBoxShutDown = new CheckBox();
+        private readonly CheckBox checkBoxSaveTempFiles = new CheckBox();
+
+        public FormOptions(Programs.ProgramID programId, string registryKey, Form owner)
+        {
+            registry = new Regedit(registryKey);
+            Owner = owner;
+            Text = "Options";
+            ClientSize = new Size(340, 170);
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            MaximizeBox = MinimizeBox = ShowInTaskbar = false;
+            StartPosition = FormStartPosition.CenterParent;
+            Label labelLanguage = new Label();
+            labelLanguage.Text = "Language:";
+            labelLanguage.SetBounds(10, 14, 90, 20);
+            comboBoxLanguage.DropDownStyle = ComboBoxStyle.DropDownList;
+            comboBoxLanguage.SetBounds(100, 10, 225, 24);
+            foreach (string culture in Cultures)
+                comboBoxLanguage.Items.Add(culture);
+            checkBoxShutDown.Text = "Shut down the computer when done";
+            checkBoxShutDown.SetBounds(10, 45, 315, 24);
+            checkBoxSaveTempFiles.Text = "Keep temporary files";
+            checkBoxSaveTempFiles.SetBounds(10, 75, 315, 24);
+            Button buttonOk = new Button();
+            buttonOk.Text = "OK";
+            buttonOk.SetBounds(150, 130, 85, 28);
+            buttonOk.Click += delegate { Apply(); };
+            Button buttonCancel = new Button();
+            buttonCancel.Text = "Cancel";
+            buttonCancel.DialogResult = DialogResult.Cancel;
+            buttonCancel.SetBounds(243, 130, 85, 28);
+            AcceptButton = buttonOk;
+            CancelButton = buttonCancel;
+            Controls.AddRange(new Control[] { labelLanguage, comboBoxLanguage, checkBoxShutDown, checkBoxSaveTempFiles, buttonOk, buttonCancel });
+            VisibleChanged += delegate { if (Visible) ShowSettings(); };
+        }
+
+        public bool ShutDown
+        {
+            get { return registry.GetValue("ShutDown", false); }
+        }
+
+        public bool SaveTempFiles
+        {
+            get { return registry.GetValue("SaveTempFiles", false); }
+        }
+
+        private void ShowSettings()
+        {
+            comboBoxLanguage.SelectedItem = Thread.CurrentThread.CurrentUICulture.Name;
+            if (comboBoxLanguage.SelectedIndex == -1)
+                comboBoxLanguage.SelectedIndex = 0;
+            checkBoxShutDown.Checked = ShutDown;
+            checkBoxSaveTempFiles.Checked = SaveTempFiles;
+        }
+
+        private void Apply()
+        {
+            registry.SetValue("ShutDown", checkBoxShutDown.Checked);
+            registry.SetValue("SaveTempFiles", checkBoxSaveTempFiles.Checked);
+            string culture = (string)comboBoxLanguage.SelectedItem;
+            DialogResult = DialogResult.OK;
+            if (culture != Thread.CurrentThread.CurrentUICulture.Name && CultureChanged != null)
+                CultureChanged(culture);
+        }
+    }
+}
