@@ -1,0 +1,100 @@
+using System.IO;
+using AlnoZa.AppFxApi;
+
+namespace AlnoZa.Utils
+{
+    public class TagsInfo
+    {
+        public string Album { get; set; }
+        public string Artist { get; set; }
+        public string ArtworkFileName { get; set; }
+        public string Comment { get; set; }
+        public string Genre { get; set; }
+        public string Title { get; set; }
+        public string Track { get; set; }
+        public string Year { get; set; }
+    }
+
+    public interface IMediaTagsReader
+    {
+        TagsInfo Read(string fileName);
+    }
+
+    public interface IMediaTagsWriter
+    {
+        void Write(string fileName, ConversionInfo info);
+    }
+
+    /// <summary>
+    /// Reads and writes the tags of media files through TagLib#. Tags are written into a copy in
+    /// the temp folder that then replaces the file, so a failed write leaves the file as it was.
+    /// </summary>
+    public class MediaTagsWriter : IMediaTagsWriter, IMediaTagsReader
+    {
+        private string tempPath = Path.GetTempPath();
+        private bool writeArtwork;
+
+        public bool Initialized { get; private set; }
+
+        /// <summary>
+        /// TagLib# needs no key: the writer is ready whatever it is given.
+        /// </summary>
+        public void Init(string key)
+        {
+            Initialized = true;
+        }
+
+        public void SetTempPath(string path)
+        {
+            tempPath = path;
+        }
+
+        /// <summary>
+        /// With writeArtwork the item's artwork file is put into the file as its picture.
+        /// </summary>
+        public void SetOptions(bool writeArtwork)
+        {
+            this.writeArtwork = writeArtwork;
+        }
+
+        public TagsInfo Read(string fileName)
+        {
+            using (TagLib.File media = TagLib.File.Create(fileName))
+            {
+                TagLib.Tag tag = media.Tag;
+                TagsInfo info = new TagsInfo();
+                info.Album = tag.Album;
+                info.Artist = tag.FirstPerformer;
+                info.Comment = tag.Comment;
+                info.Genre = tag.FirstGenre;
+                info.Title = tag.Title;
+                info.Track = tag.Track == 0 ? "" : tag.Track.ToString();
+                info.Year = tag.Year == 0 ? "" : tag.Year.ToString();
+                return info;
+            }
+        }
+
+        public void Write(string fileName, ConversionInfo info)
+        {
+            string copy = Path.Combine(tempPath, Path.GetFileName(fileName));
+            File.Copy(fileName, copy, true);
+            using (TagLib.File media = TagLib.File.Create(copy))
+            {
+                TagLib.Tag tag = media.Tag;
+                tag.Album = info.Album;
+                tag.Performers = string.IsNullOrEmpty(info.Artist) ? new string[0] : new string[] { info.Artist };
+                tag.Comment = info.Comment;
+                tag.Genres = string.IsNullOrEmpty(info.Genre) ? new string[0] : new string[] { info.Genre };
+                tag.Title = info.Title;
+                uint number;
+                tag.Track = uint.TryParse(info.Track, out number) ? number : 0;
+                tag.Year = uint.TryParse(info.Year, out number) ? number : 0;
+                if (writeArtwork && File.Exists(info.ArtworkFileName))
+                    tag.Pictures = new TagLib.IPicture[] { new TagLib.Picture(info.ArtworkFileName) };
+                media.Save();
+            }
+            File.Copy(copy, fileName, true);
+            File.Delete(copy);
+        }
+    }
+}
