@@ -1,11 +1,10 @@
 namespace FreeVideoToApp
 {
-    using DVDVideoSoft.AVConverter;
-    using DVDVideoSoft.AppFx;
-    using b;
-    using DVDVideoSoft.DialogForms;
-    using DVDVideoSoft.Resources;
-    using DVDVideoSoft.Utils;
+    using AlnoZa.AVConverter;
+    using AlnoZa.AppFx;
+    using AlnoZa.DialogForms;
+    using AlnoZa.Resources;
+    using AlnoZa.Utils;
     using System;
     using System.Collections;
     using System.Collections.Generic;
@@ -18,7 +17,7 @@ namespace FreeVideoToApp
     using System.Threading;
     using System.Windows.Forms;
     using System.Windows.Forms.Layout;
-    using DVDVideoSoft.PresetEditor;
+    using AlnoZa.PresetEditor;
 
     public sealed partial class Main : DvsMain
     {
@@ -261,11 +260,6 @@ namespace FreeVideoToApp
         internal static void SetListViewItemSelected(object item, bool selected)
         {
             ((ListViewItem)item).Selected = selected;
-        }
-
-        internal static void WorkerInvoke(object worker)
-        {
-            ((ug42PAjrN1xTKnPfyq)worker).YdPVNCXXV();
         }
 
         internal static int GetSelectedIndex(object listControl)
@@ -573,19 +567,9 @@ namespace FreeVideoToApp
             ((Control)control).ResumeLayout();
         }
 
-        internal static void WorkerSetFirstFlag(object worker, bool value)
-        {
-            ((ug42PAjrN1xTKnPfyq)worker).br(value);
-        }
-
         internal static object GetConversionProgressText()
         {
             return CommonData.ConversionProgress;
-        }
-
-        internal static void WorkerSetSecondFlag(object worker, bool value)
-        {
-            ((ug42PAjrN1xTKnPfyq)worker).spXB5k4YS(value);
         }
 
         internal static void SetListViewBorderStyle(object listView, BorderStyle style)
