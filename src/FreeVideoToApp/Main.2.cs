@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using DVDVideoSoft.Utils;
-using DVDVideoSoft.Controls;
-using DVDVideoSoft.DialogForms;
-using DVDVideoSoft.Utils.VideoDefs;
-using DVDVideoSoft.AppFxApi;
-using DVDVideoSoft.AppFx;
+using AlnoZa.Utils;
+using AlnoZa.Controls;
+using AlnoZa.DialogForms;
+using AlnoZa.VideoFileToIPOD;
+using AlnoZa.AppFxApi;
+using AlnoZa.AppFx;
 namespace FreeVideoToApp
 {
     /// <summary>
@@ -28,7 +28,7 @@ namespace FreeVideoToApp
                 BeginInvoke(dlgt, sender, e);
                 return;
             }
-            if (GetTagsProvider() != null)
+            if (GetTagsWriter() != null)
             {
                 item = sender as ConversionItem;
                 // Assumes the sender is a ConversionItem; any other sender makes item null and the
@@ -100,14 +100,14 @@ namespace FreeVideoToApp
             // notification follows.
             if (e.Cancelled)
             {
-                GetProgressDlg().HideAndClear();
+                GetProgressForm().HideAndClear();
                 showOfferScreen = false;
                 return;
             }
             showOfferScreen = true;
             // Null slots in ErrorInfos are items that finished without error, so only non-null
             // entries count.
-            foreach (BasicErrorInfo info in GetConvertManager().ErrorInfos)
+            foreach (BasicErrorInfo info in GetConverter().ErrorInfos)
                 if (info != null)
                     cErrorsCount++;
             errorText = new System.Text.StringBuilder();
@@ -127,7 +127,7 @@ namespace FreeVideoToApp
             if (Log.IsTraceEnabled)
                 Log.Trace("Finishing audio converter plugin");
             n.DoAction(Defs.ACT.OnAllItemsComplete, null,
-                new Point(GetVideoParams().VideoWidth, GetVideoParams().VideoHeight), null);
+                new Point(GetSelectedPreset().VideoWidth, GetSelectedPreset().VideoHeight), null);
             if (Log.IsTraceEnabled)
                 Log.Trace("Extender post convert is processing.");
             n.DoAction(Defs.ACT.PostConvert, this, GetOutputDirectory(), cErrorsCount);
@@ -139,7 +139,7 @@ namespace FreeVideoToApp
             // so the summary and auto-close steps never run.
             if (qteBHjcJxq.Get(Defs.PN.ShutDown, 0) == 1)
             {
-                GetProgressDlg().HideAndClear();
+                GetProgressForm().HideAndClear();
                 if (Log.IsTraceEnabled) Log.Trace("Shutdown timer activation");
                 Functions.Shutdown(false, true);
                 StartFinishTimer(50);
@@ -148,17 +148,17 @@ namespace FreeVideoToApp
             // Zero errors shows success; fewer errors than listed items shows a partial result;
             // otherwise every item failed.
             if (cErrorsCount == 0)
-                GetProgressDlg().AddProcessString(new ProcessingString(ProcessingString.StringKind.Success));
-            else if (cErrorsCount < NhKBXOYvr9.Items.Count)
-                GetProgressDlg().AddProcessString(Resources.CONVERT_COMPLETED_PARTIAL, FormProgress.CommonIcons.Info,
-                    GetProgressDlg().GetColor(ProgressColorKind.Current));
+                GetProgressForm().AddProcessString(new ProcessingString(ProcessingString.StringKind.Success));
+            else if (cErrorsCount < fileListView.Items.Count)
+                GetProgressForm().AddProcessString(Resources.CONVERT_COMPLETED_PARTIAL, FormProgress.CommonIcons.Info,
+                    GetProgressForm().GetColor(ProgressColorKind.Current));
             else
-                GetProgressDlg().AddProcessString(Resources.CONVERT_COMPLETED_ERR, FormProgress.CommonIcons.Error,
-                    GetProgressDlg().GetColor(ProgressColorKind.Error));
-            GetProgressDlg().DisplayMode = ProgressDisplayMode.Completed;
+                GetProgressForm().AddProcessString(Resources.CONVERT_COMPLETED_ERR, FormProgress.CommonIcons.Error,
+                    GetProgressForm().GetColor(ProgressColorKind.Error));
+            GetProgressForm().DisplayMode = ProgressDisplayMode.Completed;
             if (CQsBAhNkIg)
             {
-                GetProgressDlg().HideAndClear();
+                GetProgressForm().HideAndClear();
                 if (Log.IsTraceEnabled)
                     Log.Trace("Closing progress window");
                 StartFinishTimer(0);
@@ -181,7 +181,7 @@ namespace FreeVideoToApp
             }
             EYFBW5UR1U = 0;
             s = value;
-            y.Enabled = true;
+            timer2.Enabled = true;
         }
         #endregion
 
@@ -191,21 +191,21 @@ namespace FreeVideoToApp
             int n;
             string localized;
             // Keeps the current selection so that rebuilding the list does not move it.
-            n = XX4VpZQK28.SelectedIndex;
-            XX4VpZQK28.Items.Clear();
+            n = comboBox.SelectedIndex;
+            comboBox.Items.Clear();
             foreach (string category in m.Categories)
             {
                 localized = S9fBPVoV8I.GetString(category);
-                XX4VpZQK28.Items.Add(string.IsNullOrEmpty(localized) ? category : localized);
+                comboBox.Items.Add(string.IsNullOrEmpty(localized) ? category : localized);
             }
             // With nothing selected, falls back to the stored last category index.
             if (n == -1)
-                n = GetProvider().Get(Defs.PN.LastCategoryIndex, XX4VpZQK28.SelectedIndex);
+                n = GetProvider().Get(Defs.PN.LastCategoryIndex, comboBox.SelectedIndex);
             // An out-of-range or missing index selects the default category instead.
-            if (n >= XX4VpZQK28.Items.Count || n == -1)
-                XX4VpZQK28.SelectedIndex = GetCategoryIndex(m.DefaultCategory);
+            if (n >= comboBox.Items.Count || n == -1)
+                comboBox.SelectedIndex = GetCategoryIndex(m.DefaultCategory);
             else
-                XX4VpZQK28.SelectedIndex = n;
+                comboBox.SelectedIndex = n;
         }
         private void UpdatePresetList(int index)
         {
@@ -219,26 +219,34 @@ namespace FreeVideoToApp
                 index = 0;
             if (index == -1)
                 return;
-            oldIndex = s9qVeStBPj.SelectedIndex;
+            oldIndex = doubleCombo.SelectedIndex;
             si = m.Categories[index];
             presets = new List<Preset>();
             foreach (Preset p in m.Presets)
                 if (p.Category == si)
                     presets.Add(p);
-            s9qVeStBPj.SetItems(GuiLib.CreateCustomItemsList(presets));
+            doubleCombo.SetItems(GuiLib.CreateCustomItemsList(presets));
             // Keeps the earlier preset position if it still fits; otherwise tries the stored last
             // preset, then the first item.
-            if (oldIndex < s9qVeStBPj.Items.Count && oldIndex != -1)
-                s9qVeStBPj.SelectedIndex = oldIndex;
-            else if (s9qVeStBPj.Items.Count > 0)
+            if (oldIndex < doubleCombo.Items.Count && oldIndex != -1)
+                doubleCombo.SelectedIndex = oldIndex;
+            else if (doubleCombo.Items.Count > 0)
             {
                 lastIndex = GetProvider().Get(Defs.PN.LastPresetIndex, 0);
-                if (lastIndex != -1 && s9qVeStBPj.Items.Count > lastIndex)
-                    s9qVeStBPj.SelectedIndex = lastIndex;
+                if (lastIndex != -1 && doubleCombo.Items.Count > lastIndex)
+                    doubleCombo.SelectedIndex = lastIndex;
                 else
-                    s9qVeStBPj.SelectedIndex = 0;
+                    doubleCombo.SelectedIndex = 0;
             }
-            s9qVeStBPj.Refresh();
+            doubleCombo.Refresh();
+        }
+        private string GetOutputDirectory()
+        {
+            return textBox.Text;
+        }
+        private int GetCategoryIndex(string category)
+        {
+            return m.Categories.IndexOf(category);
         }
         #endregion
     }

@@ -9,14 +9,15 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 
-using DVDVideoSoft.AppFx;
-using DVDVideoSoft.AppFxApi;
-using DVDVideoSoft.Controls;
-using DVDVideoSoft.PresetEditor;
-using DVDVideoSoft.Utils;
-using DVDVideoSoft.VideoUtils;
-using DVDVideoSoft.AVConverter;
-using DVDVideoSoft.DialogForms;
+using AlnoZa.AppFx;
+using AlnoZa.AppFxApi;
+using AlnoZa.Controls;
+using AlnoZa.PresetEditor;
+using AlnoZa.Utils;
+using AlnoZa.VideoUtils;
+using AlnoZa.AVConverter;
+using AlnoZa.DialogForms;
+using AlnoZa.VideoFileToIPOD;
 
 
 namespace FreeVideoToApp
@@ -33,14 +34,14 @@ namespace FreeVideoToApp
 			Text = GetAppTitleWithVersion();
 			if (this.U7eBh1OXgs.Initialized)
 			{
-				QI3sYkBZclpwK09VK8h(this.U7eBh1OXgs, m.Categories.Count == 1 && m.Categories[0] == s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(2560));
+				this.U7eBh1OXgs.AdjustFormatCombo(m.Categories.Count == 1 && m.Categories[0] == s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(2560));
 			}
-			ArN71xTKn().SetCaptionBase(Res.GetString("uiProgressDlgTitleConverting"), true);
+			GetProgressForm().SetCaptionBase(Res.GetString("uiProgressDlgTitleConverting"), true);
 			// The handler is detached while Y0UA2DVe2 runs and attached again afterwards, so the
 			// list refill does not fire ah.
-			XX4VpZQK28.SelectedIndexChanged -= new EventHandler(this.ah);
-			Y0UA2DVe2();
-			XX4VpZQK28.SelectedIndexChanged += new EventHandler(this.ah);
+			comboBox.SelectedIndexChanged -= new EventHandler(this.comboBoxCategory_SelectedIndexChanged);
+			UpdateLists();
+			comboBox.SelectedIndexChanged += new EventHandler(this.comboBoxCategory_SelectedIndexChanged);
 			if (this.U7eBh1OXgs.Initialized)
 			{
 				this.U7eBh1OXgs.SetTheme(themeLoader.IsBorderless);
@@ -53,9 +54,9 @@ namespace FreeVideoToApp
 			n.DoAction(Defs.ACT.OnCultureChanged, this, hasShown, null);
 			// Running this only with items present refreshes text tied to the list after a culture
 			// change.
-			if (NhKBXOYvr9.Items.Count > 0)
+			if (fileListView.Items.Count > 0)
 			{
-				qmEyrDcIg(NhKBXOYvr9, new EventArgs());
+				OnTimerFilesProgress(fileListView, new EventArgs());
 			}
 		}
 
@@ -66,8 +67,8 @@ namespace FreeVideoToApp
 			{
 				return;
 			}
-			NhKBXOYvr9.BorderStyle = themeLoader.IsBorderless ? BorderStyle.None : BorderStyle.Fixed3D;
-			OwdBnsCKq1.BorderStyle = (themeLoader.IsBorderless ? BorderStyle.None : BorderStyle.Fixed3D);
+			fileListView.BorderStyle = themeLoader.IsBorderless ? BorderStyle.None : BorderStyle.Fixed3D;
+			textBox.BorderStyle = (themeLoader.IsBorderless ? BorderStyle.None : BorderStyle.Fixed3D);
 			base.SetTheme(createBackgrounds);
 		}
 
@@ -105,7 +106,7 @@ namespace FreeVideoToApp
 			useItunesPlaylistCreation &= isMp3
 				|| GetSelectedPreset().Extension.ToLower() == s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(2666);
 
-			sEbB8w9JXt = ArN71xTKn();
+			sEbB8w9JXt = GetProgressForm();
 			sEbB8w9JXt.SetProgress(1);
 			sEbB8w9JXt.SetTotalProgress(1);
 			Preset selectedPreset = GetSelectedPreset();
@@ -113,7 +114,7 @@ namespace FreeVideoToApp
 			{
 				Log.Info(string.Format("\r\nFile added by extension to conversion list\r\nPreset: {0}\r\nDestination: {1}", selectedPreset.Name, selectedPreset.Description));
 			}
-			rhTIug42P().Convert(items, selectedPreset, useItunesPlaylistCreation);
+			GetConverter().Convert(items, selectedPreset, useItunesPlaylistCreation);
 			if (Log.IsDebugEnabled)
 			{
 				Log.Debug("ConvertItems done.");
@@ -124,17 +125,17 @@ namespace FreeVideoToApp
 		[System.Runtime.CompilerServices.SpecialName]
 		private Preset GetSelectedPreset()
 		{
-			if (s9qVeStBPj.SelectedItem == null)
+			if (doubleCombo.SelectedItem == null)
 			{
 				return null;
 			}
-			return (s9qVeStBPj.SelectedItem as CustomListItem<CustomListItemRow>).Object as Preset;
+			return (doubleCombo.SelectedItem as CustomListItem<CustomListItemRow>).Object as Preset;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private ConversionItem ApplyDefaultOutFilename(ConversionItem conversionItem)
 		{
-			conversionItem.OutFileName = Path.Combine(vCBf2Dyre(), FileUtils.MakeSafeName(lawFsowWq().MakeName(Path.GetFileName(conversionItem.FileName), true)));
+			conversionItem.OutFileName = Path.Combine(GetOutputDirectory(), FileUtils.MakeSafeName(GetNameFormatForm().MakeName(Path.GetFileName(conversionItem.FileName), true)));
 			return conversionItem;
 		}
 
@@ -143,7 +144,7 @@ namespace FreeVideoToApp
 		{
 			// With selectedItemsOnly, i indexes SelectedItems, otherwise Items, and the Tag must
 			// hold a ConversionItem. The item from the list is changed in place, not copied.
-			ConversionItem conversionItem = selectedItemsOnly ? (ConversionItem)NhKBXOYvr9.SelectedItems[i].Tag : (ConversionItem)NhKBXOYvr9.Items[i].Tag;
+			ConversionItem conversionItem = selectedItemsOnly ? (ConversionItem)fileListView.SelectedItems[i].Tag : (ConversionItem)fileListView.Items[i].Tag;
 			ApplyDefaultOutFilename(conversionItem);
 			// Only an existing file on disk triggers the index here; same-batch clashes are
 			// handled by the addedNames check below.
@@ -172,11 +173,11 @@ namespace FreeVideoToApp
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ApplyConvertedItems(IList<ConversionItem> items)
 		{
-			for (int i = 0; i < NhKBXOYvr9.SelectedItems.Count; i++)
+			for (int i = 0; i < fileListView.SelectedItems.Count; i++)
 			{
 				// The items must be in SelectedItems order with at least as many entries, as
 				// GetConversionItems(true) returns them.
-				NhKBXOYvr9.SelectedItems[i].Tag = items[i];
+				fileListView.SelectedItems[i].Tag = items[i];
 			}
 		}
 
@@ -190,7 +191,7 @@ namespace FreeVideoToApp
 			List<string> list2 = new List<string>();
 			if (selectedItemsOnly)
 			{
-				for (int i = 0; i < NhKBXOYvr9.SelectedItems.Count; i++)
+				for (int i = 0; i < fileListView.SelectedItems.Count; i++)
 				{
 					list.Add(PreProcessConvertedItem(i, preset.Extension, selectedItemsOnly, list2));
 					// Each base name is recorded only after that item is processed, so an item is
@@ -201,7 +202,7 @@ namespace FreeVideoToApp
 			}
 			else
 			{
-				for (int num2 = 0; num2 < NhKBXOYvr9.Items.Count; num2++)
+				for (int num2 = 0; num2 < fileListView.Items.Count; num2++)
 				{
 					list.Add(PreProcessConvertedItem(num2, preset.Extension, selectedItemsOnly, list2));
 					list2.Add(Path.GetFileNameWithoutExtension(list[num2].OutFileName));
@@ -213,7 +214,7 @@ namespace FreeVideoToApp
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddItemToList(string fileName)
 		{
-			foreach (ListViewItem listViewItem2 in NhKBXOYvr9.Items)
+			foreach (ListViewItem listViewItem2 in fileListView.Items)
 			{
 				// Duplicates are found by a case-insensitive compare of the full path with the
 				// Tag's string form.
@@ -223,12 +224,12 @@ namespace FreeVideoToApp
 				}
 			}
 
-			rhTIug42P().Open(fileName);
+			GetConverter().Open(fileName);
 			double num2 = -1d;
 			ConversionInfo conversionInfo = new ConversionInfo();
 			try
 			{
-				conversionInfo.SelectedVideoTrackId = rhTIug42P().FirstVideoTrackIndex;
+				conversionInfo.SelectedVideoTrackId = GetConverter().FirstVideoTrackIndex;
 			}
 			catch (Exception ex2)
 			{
@@ -276,12 +277,12 @@ namespace FreeVideoToApp
 				Log.Info(message.ToString());
 			}
 
-			ListViewItem listViewItem = NhKBXOYvr9.Items.Add(fileName);
+			ListViewItem listViewItem = fileListView.Items.Add(fileName);
 			listViewItem.SubItems.Add(text);
-			lawFsowWq().Extension = GetMakenameExtension();
-			TrackSet tracks = rhTIug42P().GetAudioTracks() as TrackSet;
+			GetNameFormatForm().Extension = GetMakenameExtension();
+			TrackSet tracks = GetConverter().GetAudioTracks() as TrackSet;
 			// The audio tracks are read before Close, since they come from the file opened above.
-			rhTIug42P().Close();
+			GetConverter().Close();
 			// With tracks, audio track 0 is selected; without any, the selected id list is handed
 			// to the other branch.
 			if (tracks.Tracks.Count > 0)
@@ -290,14 +291,14 @@ namespace FreeVideoToApp
 			}
 			else
 			{
-				XV2nBvBNh240gqxS9wD(conversionInfo.SelectedAudioTrackIds);
+				ClearIntList(conversionInfo.SelectedAudioTrackIds);
 			}
 
-			if (PfyRqUj3u() != null && DVDVideoSoft.Utils.VideoDefs.IsTaggableFormat(fileName))
+			if (GetTagsWriter() != null && AlnoZa.Utils.VideoDefs.IsTaggableFormat(fileName))
 			{
 				try
 				{
-					TagsInfo tagsInfo = (PfyRqUj3u() as IMediaTagsReader).Read(fileName);
+					TagsInfo tagsInfo = (GetTagsWriter() as IMediaTagsReader).Read(fileName);
 					if (tagsInfo != null)
 					{
 						conversionInfo.Album = tagsInfo.Album;
@@ -322,7 +323,7 @@ namespace FreeVideoToApp
 			// The Tag is replaced by a ConversionItem only after the tags are read; until then it
 			// holds no item for this row.
 			listViewItem.Tag = new ConversionItem(fileName, Path.GetFileName(fileName), conversionInfo, tracks);
-			GSlBZdBWoA = ay(listViewItem);
+			GSlBZdBWoA = GetListViewItemIndex(listViewItem);
 			if (Log.IsTraceEnabled)
 			{
 				Log.Trace("~AddItemToList()");
@@ -369,17 +370,17 @@ namespace FreeVideoToApp
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private ConversionItem GetSelectedConversionItem()
 		{
-			if (NhKBXOYvr9.SelectedItems.Count != 1)
+			if (fileListView.SelectedItems.Count != 1)
 			{
 				return null;
 			}
-			return (ConversionItem)NhKBXOYvr9.SelectedItems[0].Tag;
+			return (ConversionItem)fileListView.SelectedItems[0].Tag;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SelectPreset(Preset selPreset)
 		{
-			int index = s9qVeStBPj.IndexOf(selPreset);
+			int index = doubleCombo.IndexOf(selPreset);
 			if (index == -1)
 			{
 				index = m.Presets.IndexOf(selPreset);
@@ -389,29 +390,29 @@ namespace FreeVideoToApp
 				}
 				// If the preset is not in the visible list, its category is selected first, which
 				// should refill the list so the second lookup can find it.
-				XX4VpZQK28.SelectedIndex = St3kbhKGj(selPreset.Category);
-				index = s9qVeStBPj.IndexOf(selPreset);
+				comboBox.SelectedIndex = GetCategoryIndex(selPreset.Category);
+				index = doubleCombo.IndexOf(selPreset);
 			}
-			s9qVeStBPj.SelectedIndex = index;
-			ar(s9qVeStBPj);
+			doubleCombo.SelectedIndex = index;
+			RefreshControl(doubleCombo);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void dlgPath_Click(object sender, EventArgs e)
 		{
-			if (T5OBTLIQBH.ShowDialog() != DialogResult.OK)
+			if (folderBrowserDialog.ShowDialog() != DialogResult.OK)
 			{
 				return;
 			}
-			OwdBnsCKq1.Text = T5OBTLIQBH.SelectedPath;
-			YYulqFBAapNwJt48Xvg(OwdBnsCKq1);
+			textBox.Text = folderBrowserDialog.SelectedPath;
+			textBox.Focus();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void btnOpenFolder_Click(object sender, EventArgs e)
 		{
-			string text = vCBf2Dyre();
-			ba(text);
+			string text = GetOutputDirectory();
+			Directory.CreateDirectory(text);
 			FileUtils.OpenDirectory(text);
 		}
 	}

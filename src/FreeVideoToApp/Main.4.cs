@@ -4,12 +4,12 @@ using System.Windows.Forms;
 using System.IO;
 using System.Collections.Generic;
 using System.Text;
-using DVDVideoSoft.AppFx;
-using DVDVideoSoft.AppFxApi;
-using DVDVideoSoft.Controls;
-using DVDVideoSoft.DialogForms;
-using DVDVideoSoft.Resources;
-using DVDVideoSoft.Utils;
+using AlnoZa.AppFx;
+using AlnoZa.AppFxApi;
+using AlnoZa.Controls;
+using AlnoZa.DialogForms;
+using AlnoZa.Resources;
+using AlnoZa.Utils;
 
 namespace FreeVideoToApp
 {
@@ -47,12 +47,12 @@ namespace FreeVideoToApp
 
 			// This display mode is provisional and based on the selected rows only. It is set
 			// again once the conversion items exist.
-			bool changeByDragN = (NhKBXOYvr9.SelectedItems.Count > 1);
+			bool changeByDragN = (fileListView.SelectedItems.Count > 1);
 			GetProgressForm().DisplayMode = changeByDragN ? 
 				ProgressDisplayMode.ProgressDetailed :
 				ProgressDisplayMode.ProgressSimple;
 
-			UPdBQIDSCv = CreateConversionItems(false);
+			UPdBQIDSCv = GetConversionItems(false);
 
 			StringBuilder sb = new StringBuilder();
 
@@ -94,7 +94,7 @@ namespace FreeVideoToApp
 				ProgressDisplayMode.ProgressDetailed :
 				ProgressDisplayMode.ProgressSimple;
 
-			CheckInfo(UPdBQIDSCv);
+			ConvertItems(UPdBQIDSCv);
 
 			GetProgressForm().ShowProgressForm(GetProgressOwner());
 			// The field holds the items only while this handler builds and hands them over.
@@ -117,8 +117,8 @@ namespace FreeVideoToApp
 			 */
 			if (null == fileNames)
 			{
-				dialogResult = AWnB3twcSj.ShowDialog();
-				fileNames = AWnB3twcSj.FileNames;
+				dialogResult = openFileDialog.ShowDialog();
+				fileNames = openFileDialog.FileNames;
 			}
 			else
 			{
@@ -138,9 +138,9 @@ namespace FreeVideoToApp
 				 * moving up/down as the list is long.
 				 */
 
-				if (fileNames.Count > 10 || (fileNames.Count + NhKBXOYvr9.Items.Count) > 10)
+				if (fileNames.Count > 10 || (fileNames.Count + fileListView.Items.Count) > 10)
 				{
-					NhKBXOYvr9.Visible = false;
+					fileListView.Visible = false;
 				}
 
 				foreach(string fileName in fileNames)
@@ -181,18 +181,18 @@ namespace FreeVideoToApp
 			}
 
 			// Visibility is restored on every path, including when the dialog was cancelled.
-			NhKBXOYvr9.Visible = true;
+			fileListView.Visible = true;
 
 			// The last row is selected and scrolled into view, which is normally the most recently
 			// added file.
-			if (NhKBXOYvr9.Items.Count > 0)
+			if (fileListView.Items.Count > 0)
 			{
-				NhKBXOYvr9.SelectedItems.Clear();
-				NhKBXOYvr9.Items[NhKBXOYvr9.Items.Count -1].Selected = true;
-				NhKBXOYvr9.Select();
-				NhKBXOYvr9.Items[NhKBXOYvr9.Items.Count -1].Focused = true;
-				NhKBXOYvr9.EnsureVisible(NhKBXOYvr9.Items.Count -1);
-				U7eBh1OXgs.UpdateFileListItemsMovedState();
+				fileListView.SelectedItems.Clear();
+				fileListView.Items[fileListView.Items.Count -1].Selected = true;
+				fileListView.Select();
+				fileListView.Items[fileListView.Items.Count -1].Focused = true;
+				fileListView.EnsureVisible(fileListView.Items.Count -1);
+				U7eBh1OXgs.AdjustListView();
 			}
 
 			Cursor.Current = Cursors.Default;
@@ -217,65 +217,95 @@ namespace FreeVideoToApp
 			// The played index stays -1 unless exactly one row is selected.
 			GSlBZdBWoA = -1;
 
-			if (NhKBXOYvr9.Items.Count != 0 && NhKBXOYvr9.SelectedItems.Count == 1)
+			if (fileListView.Items.Count != 0 && fileListView.SelectedItems.Count == 1)
 			{
-				GSlBZdBWoA = NhKBXOYvr9.SelectedItems[0].Index;
+				GSlBZdBWoA = fileListView.SelectedItems[0].Index;
 			}
 
 			UpdateAudioControls();
 		}
 
+		private void UpdateAudioControls()
+		{
+			menuItem1.Enabled = GSlBZdBWoA != -1;
+			menuItem1.Text = r.IsOpen ? Resources.MENU_STOP : GetPlayMenuText();
+		}
+
+		private static string GetPlayMenuText()
+		{
+			return Resources.MENU_PLAY;
+		}
+
+		private IList<string> GetSelectedFileNames()
+		{
+			List<string> fileNames = new List<string>();
+			foreach (ListViewItem item in fileListView.SelectedItems)
+				fileNames.Add(item.Text);
+			return fileNames;
+		}
+
+		private Form GetProgressOwner()
+		{
+			return this;
+		}
+
+		private void PrepareProgressForm(Form owner)
+		{
+			GetProgressForm().HideAndClear();
+			GetProgressForm().Owner = owner;
+		}
+
 		private void OnBtnRemove(object sender, EventArgs e)
 		{
-			NhKBXOYvr9.BeginUpdate();
+			fileListView.BeginUpdate();
 
-			int count = NhKBXOYvr9.SelectedItems.Count;
+			int count = fileListView.SelectedItems.Count;
 			if (count < 1)
 			{
 				// EndUpdate must balance the BeginUpdate above, even on this early return.
-				NhKBXOYvr9.EndUpdate();
+				fileListView.EndUpdate();
 				return;
 			}
 
 			// The first selected index is remembered so that a neighbouring row can be selected
 			// after removal.
-			int index = NhKBXOYvr9.SelectedItems[0].Index;
+			int index = fileListView.SelectedItems[0].Index;
 
 			// The count is captured before the loop because each removal shrinks SelectedItems.
 			// Index 0 is always the next selected row.
 			for (int i = 0; i < count; i++)
 			{
 				// The row being played is toggled through the play handler before it is removed.
-				if (r.FileName == NhKBXOYvr9.SelectedItems[0].Name)
+				if (r.FileName == fileListView.SelectedItems[0].Name)
 				{
-					OnPlayAudioClick(EDhVwtH18T, new EventArgs());
+					OnPlayClick(menuItem1, new EventArgs());
 				}
 
-				NhKBXOYvr9.SelectedItems[0].Remove();
+				fileListView.SelectedItems[0].Remove();
 			}
 
-			if (NhKBXOYvr9.Focused && NhKBXOYvr9.FocusedItem != null)
+			if (fileListView.Focused && fileListView.FocusedItem != null)
 			{
-				NhKBXOYvr9.FocusedItem.Selected = true;
-				NhKBXOYvr9.FocusedItem.EnsureVisible();
+				fileListView.FocusedItem.Selected = true;
+				fileListView.FocusedItem.EnsureVisible();
 			}
-			else if (NhKBXOYvr9.Items.Count != 0)
+			else if (fileListView.Items.Count != 0)
 			{
 				// The index is clamped when the removed rows were at the end. For example, with 5
 				// rows, removing rows 3 and 4 leaves 3 rows, so index 3 becomes 2.
-				if (index >= NhKBXOYvr9.Items.Count)
+				if (index >= fileListView.Items.Count)
 				{
-					index = NhKBXOYvr9.Items.Count - 1;
+					index = fileListView.Items.Count - 1;
 				}
 
-				NhKBXOYvr9.Items[index].Focused = true;
-				NhKBXOYvr9.Items[index].Selected = true;
+				fileListView.Items[index].Focused = true;
+				fileListView.Items[index].Selected = true;
 			}
 
-			NhKBXOYvr9.EndUpdate();
-			NhKBXOYvr9.Select();
+			fileListView.EndUpdate();
+			fileListView.Select();
 
-			U7eBh1OXgs.UpdateFileListItemsMovedState();
+			U7eBh1OXgs.AdjustListView();
 			UpdatePlayedFileIndex();
 
 			if (Log.IsTraceEnabled)
@@ -288,11 +318,11 @@ namespace FreeVideoToApp
 
 		private void OnStopAudio(object sender, EventArgs e)
 		{
-			XcdVPpMd7G.Stop();
+			timer1.Stop();
 			// Stopping and then starting the timer restarts its interval.
-			XcdVPpMd7G.Start();
+			timer1.Start();
 
-			NhKBXOYvr9.Refresh(false);
+			fileListView.Refresh(false);
 
 			// Closing is skipped when nothing is open, and the menu text is then left unchanged.
 			if (!r.IsOpen)
@@ -301,7 +331,7 @@ namespace FreeVideoToApp
 			}
 
 			r.Close();
-			EDhVwtH18T.Text = GetPlayMenuText();
+			menuItem1.Text = GetPlayMenuText();
 		}
 
 		private void OnAudioTrackClick(object sender, EventArgs e)
@@ -321,26 +351,26 @@ namespace FreeVideoToApp
 
 		private void OnBtnClear(object sender, EventArgs e)
 		{
-			NhKBXOYvr9.Items.Clear();
-			U7eBh1OXgs.UpdateFileListItemsMovedState();
+			fileListView.Items.Clear();
+			U7eBh1OXgs.AdjustListView();
 			UpdatePlayedFileIndex();
 		}
 
 		private void OnBtnSaveClick(object sender, EventArgs e)
 		{
-			if (this.gShV5toPQO.ShowDialog(this) != System.Windows.Forms.DialogResult.OK)
+			if (this.saveFileDialog.ShowDialog(this) != System.Windows.Forms.DialogResult.OK)
 			{
 				return;
 			}
 
-			StreamWriter sw = new StreamWriter(gShV5toPQO.FileName);
+			StreamWriter sw = new StreamWriter(saveFileDialog.FileName);
 			StringBuilder sb = new StringBuilder();
-			int count = NhKBXOYvr9.Items.Count;
+			int count = fileListView.Items.Count;
 			for (int i = 0; i < count; i++)
 			{
 				// Each row's input path is written as one line, in list order. The load handler
 				// reads this format back.
-				sb.Append(((ConversionItem) NhKBXOYvr9.Items[i].Tag).InFileName);
+				sb.Append(((ConversionItem) fileListView.Items[i].Tag).InFileName);
 				sw.WriteLine(sb.ToString());
 				sb.Length = 0;
 			}
@@ -349,7 +379,7 @@ namespace FreeVideoToApp
 
 		private void OnLoadFormatsClick(object sender, EventArgs e)
 		{
-			if (this.sQRVmMHxPR.ShowDialog(this) != System.Windows.Forms.DialogResult.OK)
+			if (this.openFileDialog2.ShowDialog(this) != System.Windows.Forms.DialogResult.OK)
 			{
 				return;
 			}
@@ -359,7 +389,7 @@ namespace FreeVideoToApp
 			OnBtnClear(sender, e);
 
 			StringBuilder sb = new StringBuilder();
-			TextReader sr = new StreamReader(sQRVmMHxPR.FileName);
+			TextReader sr = new StreamReader(openFileDialog2.FileName);
 			
 			string fileName = sr.ReadLine();
 			// Reading stops at the end of the file or at the first empty line. Any lines after an

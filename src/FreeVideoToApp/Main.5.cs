@@ -4,14 +4,15 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using DVDVideoSoft.AppFx;
-using DVDVideoSoft.AppFxApi;
-using DVDVideoSoft.Controls;
-using DVDVideoSoft.DialogForms;
-using DVDVideoSoft.PresetEditor;
-using DVDVideoSoft.Utils;
-using PN = DVDVideoSoft.AppFxApi.Defs.PN;
-using ACT = DVDVideoSoft.AppFxApi.Defs.ACT;
+using AlnoZa.AppFx;
+using AlnoZa.AppFxApi;
+using AlnoZa.Controls;
+using AlnoZa.DialogForms;
+using AlnoZa.PresetEditor;
+using AlnoZa.Utils;
+using AlnoZa.VideoFileToIPOD;
+using PN = AlnoZa.AppFxApi.Defs.PN;
+using ACT = AlnoZa.AppFxApi.Defs.ACT;
 
 namespace FreeVideoToApp
 {
@@ -25,7 +26,7 @@ namespace FreeVideoToApp
         {
             if (!OnCheckOutputFolder())
             {
-                OwdBnsCKq1.Focus();
+                textBox.Focus();
             }
         }
 
@@ -37,7 +38,7 @@ namespace FreeVideoToApp
             outputFolder = GetProvider().Get(PN.OutputFolder.ToString(), string.Empty);
             // Case-insensitive match against the saved folder means nothing changed, so no
             // directory is created and nothing is written back.
-            if (string.Compare(outputFolder, OwdBnsCKq1.Text, true) == 0)
+            if (string.Compare(outputFolder, textBox.Text, true) == 0)
             {
                 return true;
             }
@@ -47,7 +48,7 @@ namespace FreeVideoToApp
                 // Called only for its exception: an invalid path character throws
                 // ArgumentException here, which restores the saved folder before any later Path
                 // call can throw.
-                Path.IsPathRooted(OwdBnsCKq1.Text);
+                Path.IsPathRooted(textBox.Text);
             }
             catch (ArgumentException e)
             {
@@ -55,37 +56,37 @@ namespace FreeVideoToApp
                 {
                     Log.Error(Resources.IDS_ERR_OUTPUT_FOLDER_PATH_INCORRECT + e.Message);
                 }
-                OwdBnsCKq1.Text = outputFolder;
+                textBox.Text = outputFolder;
                 return false;
             }
 
             // An empty or relative entry falls back to the saved folder instead of being resolved
             // against the working directory.
-            if (OwdBnsCKq1.Text == string.Empty || !Path.IsPathRooted(OwdBnsCKq1.Text))
+            if (textBox.Text == string.Empty || !Path.IsPathRooted(textBox.Text))
             {
-                OwdBnsCKq1.Text = outputFolder;
+                textBox.Text = outputFolder;
             }
             // The stored folder always ends with a backslash, e.g. "C:\Out" becomes "C:\Out\".
-            if (!OwdBnsCKq1.Text.EndsWith("\\"))
+            if (!textBox.Text.EndsWith("\\"))
             {
-                OwdBnsCKq1.Text = OwdBnsCKq1.Text + "\\";
+                textBox.Text = textBox.Text + "\\";
             }
 
             fallbackFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             // Only a successful create persists the text to the registry and the provider; on
             // failure the Documents folder is used for this session only and is not written to the
             // registry.
-            if (FileUtils.CreateDirectoryWithAlternate(OwdBnsCKq1.Text, fallbackFolder))
+            if (FileUtils.CreateDirectoryWithAlternate(textBox.Text, fallbackFolder))
             {
-                registry.SetValueSafe(PN.OutputFolder.ToString(), OwdBnsCKq1.Text);
-                GetProvider().Set(PN.OutputFolder, OwdBnsCKq1.Text);
+                registry.SetValueSafe(PN.OutputFolder.ToString(), textBox.Text);
+                GetProvider().Set(PN.OutputFolder, textBox.Text);
                 return true;
             }
 
             if (Directory.Exists(fallbackFolder))
             {
                 GetProvider().Set(PN.OutputFolder, fallbackFolder);
-                OwdBnsCKq1.Text = fallbackFolder;
+                textBox.Text = fallbackFolder;
             }
             return false;
         }
@@ -94,7 +95,7 @@ namespace FreeVideoToApp
         {
             // The category is reloaded before its index is stored, matching the order used after
             // preset editing.
-            fs1xpqk6i((sender as ComboBox).SelectedIndex);
+            UpdatePresetList((sender as ComboBox).SelectedIndex);
             GetProvider().Set(PN.LastCategoryIndex, (sender as ComboBox).SelectedIndex);
         }
 
@@ -120,17 +121,17 @@ namespace FreeVideoToApp
             {
                 // The extension is lowered before lookup, so "A.MP3" matches the same filter entry
                 // as "a.mp3"; files of other types are silently skipped.
-                if (AWnB3twcSj.Filter.Contains(Path.GetExtension(filePath).ToLower()))
+                if (openFileDialog.Filter.Contains(Path.GetExtension(filePath).ToLower()))
                 {
                     AddItemToList(filePath);
                 }
             }
-            if (NhKBXOYvr9.Items.Count > 0)
+            if (fileListView.Items.Count > 0)
             {
-                NhKBXOYvr9.EnsureVisible(NhKBXOYvr9.Items.Count - 1);
+                fileListView.EnsureVisible(fileListView.Items.Count - 1);
             }
-            U7eBh1OXgs.Refresh();
-            NsG00VKtA();
+            U7eBh1OXgs.AdjustListView();
+            UpdatePlayedFileIndex();
         }
 
         private void listView_DragEnter(object sender, DragEventArgs e)
@@ -143,17 +144,17 @@ namespace FreeVideoToApp
             int count, selectedIndex;
             ListViewItem item;
 
-            NhKBXOYvr9.BeginUpdate();
-            count = NhKBXOYvr9.SelectedIndices.Count;
+            fileListView.BeginUpdate();
+            count = fileListView.SelectedIndices.Count;
             // With a multi-selection, only the highest selected index is checked; if it is the
             // last or next-to-last-beyond row (index > Count - 2), nothing moves, so the block
             // keeps its shape.
-            if (count != 0 && NhKBXOYvr9.SelectedIndices[count - 1] > NhKBXOYvr9.Items.Count - 2)
+            if (count != 0 && fileListView.SelectedIndices[count - 1] > fileListView.Items.Count - 2)
             {
                 // Last Item is Selected
                 // Unable to Move
-                NhKBXOYvr9.EndUpdate();
-                NhKBXOYvr9.Focus();
+                fileListView.EndUpdate();
+                fileListView.Focus();
                 return;
             }
 
@@ -161,48 +162,48 @@ namespace FreeVideoToApp
             // not yet visited; going top-down would move the same row twice in a contiguous block.
             for (int i = count - 1; i >= 0; i--)
             {
-                selectedIndex = NhKBXOYvr9.SelectedIndices[i];
-                item = NhKBXOYvr9.Items[selectedIndex].Clone() as ListViewItem;
-                NhKBXOYvr9.Items[selectedIndex] = NhKBXOYvr9.Items[selectedIndex + 1].Clone() as ListViewItem;
-                NhKBXOYvr9.Items[selectedIndex + 1] = item;
-                NhKBXOYvr9.Focus();
-                NhKBXOYvr9.Items[selectedIndex].Selected = false;
-                NhKBXOYvr9.Items[selectedIndex + 1].Focused = true;
-                NhKBXOYvr9.Items[selectedIndex + 1].Selected = true;
-                NhKBXOYvr9.Items[selectedIndex + 1].EnsureVisible();
+                selectedIndex = fileListView.SelectedIndices[i];
+                item = fileListView.Items[selectedIndex].Clone() as ListViewItem;
+                fileListView.Items[selectedIndex] = fileListView.Items[selectedIndex + 1].Clone() as ListViewItem;
+                fileListView.Items[selectedIndex + 1] = item;
+                fileListView.Focus();
+                fileListView.Items[selectedIndex].Selected = false;
+                fileListView.Items[selectedIndex + 1].Focused = true;
+                fileListView.Items[selectedIndex + 1].Selected = true;
+                fileListView.Items[selectedIndex + 1].EnsureVisible();
             }
-            NhKBXOYvr9.EndUpdate();
+            fileListView.EndUpdate();
         }
 
         private void buttonUp_Click(object sender, EventArgs e)
         {
             ListViewItem item;
 
-            NhKBXOYvr9.BeginUpdate();
+            fileListView.BeginUpdate();
             // Only the first selected index is checked; if it is row 0, no row moves at all.
-            if (NhKBXOYvr9.SelectedIndices.Count != 0 && NhKBXOYvr9.SelectedIndices[0] < 1)
+            if (fileListView.SelectedIndices.Count != 0 && fileListView.SelectedIndices[0] < 1)
             {
                 // First Item is Selected
                 // Unable to Move
-                NhKBXOYvr9.EndUpdate();
-                NhKBXOYvr9.Focus();
+                fileListView.EndUpdate();
+                fileListView.Focus();
                 return;
             }
 
             // Walks the selection top-down, so each row swaps into a slot already vacated by the
             // row above it.
-            foreach (int selectedIndex in NhKBXOYvr9.SelectedIndices)
+            foreach (int selectedIndex in fileListView.SelectedIndices)
             {
-                item = NhKBXOYvr9.Items[selectedIndex].Clone() as ListViewItem;
-                NhKBXOYvr9.Items[selectedIndex] = NhKBXOYvr9.Items[selectedIndex - 1].Clone() as ListViewItem;
-                NhKBXOYvr9.Items[selectedIndex - 1] = item;
-                NhKBXOYvr9.Focus();
-                NhKBXOYvr9.Items[selectedIndex].Selected = false;
-                NhKBXOYvr9.Items[selectedIndex - 1].Focused = true;
-                NhKBXOYvr9.Items[selectedIndex - 1].Selected = true;
-                NhKBXOYvr9.Items[selectedIndex - 1].EnsureVisible();
+                item = fileListView.Items[selectedIndex].Clone() as ListViewItem;
+                fileListView.Items[selectedIndex] = fileListView.Items[selectedIndex - 1].Clone() as ListViewItem;
+                fileListView.Items[selectedIndex - 1] = item;
+                fileListView.Focus();
+                fileListView.Items[selectedIndex].Selected = false;
+                fileListView.Items[selectedIndex - 1].Focused = true;
+                fileListView.Items[selectedIndex - 1].Selected = true;
+                fileListView.Items[selectedIndex - 1].EnsureVisible();
             }
-            NhKBXOYvr9.EndUpdate();
+            fileListView.EndUpdate();
         }
 
         private void buttonEditPreset_Click(object sender, EventArgs e)
@@ -211,15 +212,15 @@ namespace FreeVideoToApp
             int categoryIndex, presetIndex;
             Preset preset, editedPreset;
 
-            presetEditor = uXdKWk0Xs();
+            presetEditor = GetPresetEditor();
             if (presetEditor == null)
             {
                 return;
             }
 
-            categoryIndex = XX4VpZQK28.SelectedIndex;
-            presetIndex = s9qVeStBPj.SelectedIndex;
-            xgpB2I5uqr.Set(presetEditor.CapabilityKey, rhTIug42P().GetCapability());
+            categoryIndex = comboBox.SelectedIndex;
+            presetIndex = doubleCombo.SelectedIndex;
+            xgpB2I5uqr.Set(presetEditor.CapabilityKey, GetConverter().GetCapability());
             // The extender is added only once and never for a DummyExtender.
             if (!(n is DummyExtender) && !xgpB2I5uqr.ContainsKey(presetEditor.ExtenderKey))
             {
@@ -227,9 +228,9 @@ namespace FreeVideoToApp
             }
             presetEditor.Presets = m;
 
-            if (s9qVeStBPj.SelectedItem != null)
+            if (doubleCombo.SelectedItem != null)
             {
-                preset = (s9qVeStBPj.SelectedItem as CustomListItem<CustomListItemRow>).Object as Preset;
+                preset = (doubleCombo.SelectedItem as CustomListItem<CustomListItemRow>).Object as Preset;
             }
             else
             {
@@ -240,41 +241,41 @@ namespace FreeVideoToApp
             {
                 m = presetEditor.Presets;
                 m.Save();
-                fs1xpqk6i(XX4VpZQK28.SelectedIndex);
+                UpdatePresetList(comboBox.SelectedIndex);
 
-                XX4VpZQK28.Items.Clear();
+                comboBox.Items.Clear();
                 foreach (string category in m.Categories)
                 {
-                    XX4VpZQK28.Items.Add(category);
+                    comboBox.Items.Add(category);
                 }
                 // The edited preset set may have fewer categories; an index past the end resets to
                 // the first category.
-                if (categoryIndex >= XX4VpZQK28.Items.Count)
+                if (categoryIndex >= comboBox.Items.Count)
                 {
                     categoryIndex = 0;
                 }
-                Y0UA2DVe2();
-                XX4VpZQK28.SelectedIndex = categoryIndex;
+                UpdateLists();
+                comboBox.SelectedIndex = categoryIndex;
 
                 // Index 0 goes to the else branch, which also selects 0 when items exist; an empty
                 // list gets -1.
-                if (presetIndex < s9qVeStBPj.Items.Count && presetIndex > 0)
+                if (presetIndex < doubleCombo.Items.Count && presetIndex > 0)
                 {
-                    s9qVeStBPj.SelectedIndex = presetIndex;
+                    doubleCombo.SelectedIndex = presetIndex;
                 }
                 else
                 {
-                    s9qVeStBPj.SelectedIndex = s9qVeStBPj.Items.Count > 0 ? 0 : -1;
+                    doubleCombo.SelectedIndex = doubleCombo.Items.Count > 0 ? 0 : -1;
                 }
-                s9qVeStBPj.Refresh();
-                XX4VpZQK28.Refresh();
+                doubleCombo.Refresh();
+                comboBox.Refresh();
             }
 
             // Checked outside the ShowModal result, so an edited preset is applied even when the
             // dialog returns false.
             if (editedPreset != null)
             {
-                QM8QlKO0h(editedPreset);
+                SelectPreset(editedPreset);
             }
         }
 

@@ -6,20 +6,73 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using Microsoft.Win32;
 
-using DVDVideoSoft.AppFx;
-using DVDVideoSoft.AppFxApi;
-using DVDVideoSoft.AVConverter;
-using DVDVideoSoft.Controls;
-using DVDVideoSoft.DialogForms;
-using DVDVideoSoft.PresetEditor;
-using DVDVideoSoft.Resources;
-using DVDVideoSoft.Utils;
+using AlnoZa.AppFx;
+using AlnoZa.AppFxApi;
+using AlnoZa.AVConverterApi;
+using AlnoZa.AVConverter;
+using AlnoZa.Controls;
+using AlnoZa.DialogForms;
+using AlnoZa.PresetEditor;
+using AlnoZa.Resources;
+using AlnoZa.Utils;
 
 
 namespace FreeVideoToApp
 {
     public sealed partial class Main : DvsMain
     {
+        private static string iTunesPlaylistEnabled_PN;
+        private LayoutAdjuster U7eBh1OXgs;
+        private IList<Control> qAZBUQlZT1;
+        private bool CsNBuCiPkf;
+        private AlnoZa.AVConverter.AVConverter EUJBkQwck5;
+        private string qcxBflUyca;
+        private FormProgress CRVBwauxNq;
+        private FormProgress sEbB8w9JXt;
+        private MediaTagsWriter J88BslJoUP;
+        private IPresetEditor WIdBvHfN5E;
+        private PropsProvider xgpB2I5uqr;
+        private ToolTip DsFBlY223w;
+        private TagsForm QX2Bdch9nv;
+        private PropsProvider E62BCsymy8;
+        private NameFormatForm v66B17K73v;
+        private OptionsForm q;
+        private bool BCkBy8RJKu;
+        private IList<ConversionItem> UPdBQIDSCv;
+        private bool CQsBAhNkIg;
+        private PropsProvider qteBHjcJxq;
+        private int EYFBW5UR1U;
+        private int s;
+        private System.Resources.ResourceManager S9fBPVoV8I;
+        private int GSlBZdBWoA;
+        private bool? pnUB0Ja87e;
+        private IExtender n;
+        private AlnoZa.VideoFileToIPOD.PresetCollection m;
+        private AudioPlayer r;
+
+        public Main()
+        {
+            InitializeComponent();
+            appRegKey = Programs.VIDEO_TO_APP_REGISTRY_KEY;
+            m = new AlnoZa.VideoFileToIPOD.PresetCollection(AppDomain.CurrentDomain.BaseDirectory + "VideoPresets.xml");
+            n = new DummyExtender();
+            r = new AudioPlayer();
+            qteBHjcJxq = GetProvider();
+            S9fBPVoV8I = new System.Resources.ResourceManager(typeof(Main));
+            U7eBh1OXgs = new LayoutAdjuster();
+            U7eBh1OXgs.Init(this);
+            CsNBuCiPkf = true;
+            textBox.Text = GetProvider().Get(Defs.PN.OutputFolder.ToString(), FileUtils.GetOutputFolderPersonal(Application.ProductName));
+            UpdateLists();
+            // As DvsMain.Init, but with the progress window made first: SetCulture makes it, and
+            // LocalizationManager can't take a new window while it applies the culture.
+            registry = new Regedit(appRegKey);
+            locMgr = new LocalizationManager(appRegKey);
+            GetProgressForm();
+            locMgr.Add(this);
+            locMgr.ApplyCultureForAll(locMgr.ReadCurrentCulture());
+        }
+
         protected override void OnFormClosing(object sender, FormClosingEventArgs e)
         {
             // Guarded so the trace call is skipped when tracing is off.
@@ -31,18 +84,18 @@ namespace FreeVideoToApp
             // State is saved before the category and preset indexes are written, and all of it
             // before the base class handles closing.
             n.DoAction(Defs.ACT.SaveState, (Form)null, null, null);
-            oOkYk4QeW();
+            OnCheckOutputFolder();
 
             // The provider may be missing; each write checks it again rather than failing on
             // close.
             if (null != GetProvider())
             {
-                GetProvider().Set(Defs.PN.LastCategoryIndex, (object)y8YSaelemIP9X7KInU(XX4VpZQK28));
+                GetProvider().Set(Defs.PN.LastCategoryIndex, (object)GetSelectedIndex(comboBox));
             }
 
             if (null != GetProvider())
             {
-                GetProvider().Set(Defs.PN.LastPresetIndex, (object)y8YSaelemIP9X7KInU(s9qVeStBPj));
+                GetProvider().Set(Defs.PN.LastPresetIndex, (object)GetSelectedIndex(doubleCombo));
             }
 
             showOfferScreen = false;
@@ -70,8 +123,8 @@ namespace FreeVideoToApp
                 if (qAZBUQlZT1 == null)
                 {
                     qAZBUQlZT1 = new List<Control>();
-                    qAZBUQlZT1.Add(this.OwdBnsCKq1);
-                    qAZBUQlZT1.Add(this.IHgVrfH27d);
+                    qAZBUQlZT1.Add(this.textBox);
+                    qAZBUQlZT1.Add(this.button7);
                     if (n != null)
                     {
                         IList<Control> controlsToRelocate = n.Get(Defs.PN.RelocatedControls.ToString()) as IList<Control>;
@@ -106,19 +159,19 @@ namespace FreeVideoToApp
             // converter.
             if (EUJBkQwck5 == null)
             {
-                EUJBkQwck5 = new DVDVideoSoft.AVConverter.AVConverter(DvsMain.Log);
+                EUJBkQwck5 = new AlnoZa.AVConverter.AVConverter(DvsMain.Log);
                 // The value passed to Init is withheld unless the application is activated.
                 EUJBkQwck5.Init(isActivated ? qcxBflUyca : null, false);
                 EUJBkQwck5.SetTempPath(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
 
                 EUJBkQwck5.ProgressChanged += this.OnProgressChanged;
-                EUJBkQwck5.Complete += this.Uhsp2CK0d;
-                EUJBkQwck5.ItemProcessed += this.M3rEnpsuH;
-                EUJBkQwck5.ProceedToNextItem += this.ORINOgaoX;
+                EUJBkQwck5.Complete += this.OnAppFinished;
+                EUJBkQwck5.ItemProcessed += this.OnConvertItemFinished;
+                EUJBkQwck5.ProceedToNextItem += this.OnProgressChanged;
 
                 // The progress form is created here if needed, so the converter is told the client
                 // is ready only after a progress display exists.
-                IVuib7W29nUHnFGHgQ(GetProgressForm(), new EventHandler(EUJBkQwck5.ClientIsReadyToReceiveNotifications));
+                AddFormShown(GetProgressForm(), new EventHandler(EUJBkQwck5.ClientIsReadyToReceiveNotifications));
             }
 
             return EUJBkQwck5;
@@ -128,13 +181,18 @@ namespace FreeVideoToApp
         {
             if (null == CRVBwauxNq)
             {
-                CRVBwauxNq = new FormProgress(this.cGubFhtDt, this);
+                CRVBwauxNq = new FormProgress(this.StopConversion, this);
                 CRVBwauxNq.ShowProgressInCaption = false;
-                PGwOWt41JQTlJGu9Ah(CRVBwauxNq, lUMS9i1FSgbmjQRYJX(this));
+                AssignFormIcon(CRVBwauxNq, GetFormIcon(this));
                 locMgr.Add(CRVBwauxNq);
             }
 
             return CRVBwauxNq;
+        }
+
+        private void StopConversion()
+        {
+            EUJBkQwck5.Stop();
         }
 
         private IMediaTagsWriter GetTagsWriter()
@@ -154,7 +212,7 @@ namespace FreeVideoToApp
             return null;
         }
 
-        private DVDVideoSoft.PresetEditor.IPresetEditor GetPresetEditor()
+        private AlnoZa.PresetEditor.IPresetEditor GetPresetEditor()
         {
             // Looked up again on every call, and each call subscribes the theme handler and
             // registers the editor again.
@@ -164,11 +222,11 @@ namespace FreeVideoToApp
             {
                 SystemThemeChangedEvent += (WIdBvHfN5E as ILocalizable).OnSystemThemeChanged;
                 locMgr.Add(WIdBvHfN5E as ILocalizable);
-                CgirHQj4hb4mgvFEGr(WIdBvHfN5E, lUMS9i1FSgbmjQRYJX(this));
+                SetPresetEditorIcon(WIdBvHfN5E, GetFormIcon(this));
             }
 
             xgpB2I5uqr = new PropsProvider(new RegistryPropsReader(appRegKey));
-            DsFBlY223w = new ToolTip(this.t);
+            DsFBlY223w = new ToolTip(this.components);
 
             return WIdBvHfN5E;
         }
@@ -178,11 +236,11 @@ namespace FreeVideoToApp
             if (null == q)
             {
                 q = new OptionsForm(this);
-                PGwOWt41JQTlJGu9Ah(q, lUMS9i1FSgbmjQRYJX(this));
+                AssignFormIcon(q, GetFormIcon(this));
 
-                q.CultureChanged += this.quo6Kqc7v;
-                q.AppThemeChanged += this.F6HPKKGey;
-                q.CheckUpdatesClicked += this.HvQw5jJwq;
+                q.CultureChanged += this.OnOptionsCultureChanged;
+                q.AppThemeChanged += this.OnOptionsThemeChanged;
+                q.CheckUpdatesClicked += this.OnCheckUpdatesClicked;
 
                 DvsMain.Log.Trace("Creating options form");
 
@@ -201,7 +259,7 @@ namespace FreeVideoToApp
                 bool acceptsFiles = false;
                 // Assumes every list item's Tag is a ConversionItem. An empty list counts as
                 // having no taggable items.
-                foreach (ListViewItem item in NhKBXOYvr9.Items)
+                foreach (ListViewItem item in fileListView.Items)
                 {
                     acceptsFiles |= VideoDefs.IsTaggableFormat((item.Tag as ConversionItem).OutFileName);
                 }
@@ -210,13 +268,13 @@ namespace FreeVideoToApp
             }
         }
 
-        private DVDVideoSoft.DialogForms.TagsForm GetTagsForm()
+        private AlnoZa.DialogForms.TagsForm GetTagsForm()
         {
             if (null == QX2Bdch9nv)
             {
                 QX2Bdch9nv = new TagsForm();
 
-                PGwOWt41JQTlJGu9Ah(QX2Bdch9nv, lUMS9i1FSgbmjQRYJX(this));
+                AssignFormIcon(QX2Bdch9nv, GetFormIcon(this));
                 locMgr.Add(QX2Bdch9nv);
 
                 E62BCsymy8 = new PropsProvider(new RegistryPropsReader(appRegKey));
@@ -225,13 +283,13 @@ namespace FreeVideoToApp
             return QX2Bdch9nv;
         }
 
-        private DVDVideoSoft.DialogForms.NameFormatForm GetNameFormatForm()
+        private AlnoZa.DialogForms.NameFormatForm GetNameFormatForm()
         {
             if (null == v66B17K73v)
             {
                 v66B17K73v = new NameFormatForm("MainFormSectionName", this.appRegKey, false);
 
-                PGwOWt41JQTlJGu9Ah(v66B17K73v, lUMS9i1FSgbmjQRYJX(this));
+                AssignFormIcon(v66B17K73v, GetFormIcon(this));
                 locMgr.Add(v66B17K73v);
             }
 
@@ -242,8 +300,8 @@ namespace FreeVideoToApp
         {
             base.OnSystemThemeChanged(visualStylesEnabled);
 
-            s9qVeStBPj.AdjustTheme();
-            DF1oZxQ68(true);
+            doubleCombo.AdjustTheme();
+            RefreshListBackground(true);
 
             // Follows the base class's visual styles flag, which the base call just above may have
             // updated.
@@ -257,7 +315,12 @@ namespace FreeVideoToApp
             }
 
             SetTheme(false);
-            DF1oZxQ68(true);
+            RefreshListBackground(true);
+        }
+
+        private void RefreshListBackground(bool redrawBackground)
+        {
+            fileListView.Refresh(redrawBackground);
         }
 
         // WHEN PROGRESS CHANGED
@@ -282,7 +345,7 @@ namespace FreeVideoToApp
             {
                 this.DisplayProgress((float)state.Value);
             }
-            else if (ao(uGYpDp8k2iP30DRlqA(NhKBXOYvr9)) == 1)
+            else if (GetListViewItemCount(GetListViewItems(fileListView)) == 1)
             {
                 this.DisplayProgress((float)state.Value);
             }

@@ -1,10 +1,10 @@
 namespace FreeVideoToApp {
-    using DVDVideoSoft.AppFx;
-    using DVDVideoSoft.AVConverterApi;
-    using DVDVideoSoft.DialogForms;
-    using DVDVideoSoft.Resources;
-    using DVDVideoSoft.SimpleLogger;
-    using DVDVideoSoft.Utils;
+    using AlnoZa.AppFx;
+    using AlnoZa.AVConverterApi;
+    using AlnoZa.DialogForms;
+    using AlnoZa.Resources;
+    using AlnoZa.SimpleLogger;
+    using AlnoZa.Utils;
     using System;
     using System.Windows.Forms;
 
@@ -22,7 +22,7 @@ namespace FreeVideoToApp {
             try {
                 l_formMain = new Main();
             }
-            catch (DVDVideoSoft.AppFxApi.CaughtAndHandledException) {
+            catch (AlnoZa.AppFxApi.CaughtAndHandledException) {
                 // Already handled errors end startup quietly, with no report dialog.
                 l_formMain = null;
             }
