@@ -480,6 +480,7 @@ namespace FreeAudioConverter
             resources.ApplyResources(this.textBoxOutput, "textBoxOutput");
             this.textBoxOutput.Name = "textBoxOutput";
             this.textBoxOutput.TextChanged += new System.EventHandler(this.TextBoxOutput_TextChanged);
+            this.textBoxOutput.Validated += new System.EventHandler(this.TextBoxOutput_Validated);
             // 
             // labelOutput
             // 
@@ -564,6 +565,7 @@ namespace FreeAudioConverter
             this.MaximizeBox = false;
             this.Name = "MainForm";
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.MainForm_FormClosed);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
             this.panelMain.ResumeLayout(false);
             this.panelMain.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.treeGridViewFiles)).EndInit();
@@ -633,7 +635,7 @@ namespace FreeAudioConverter
                 MessageBox.Show("Loading Preset XML has failed.");
             }
 
-            textBoxOutput.Text = registry.GetValue("out", FileUtils.GetOutputFolderPersonal(Path.GetFileNameWithoutExtension(Application.ExecutablePath)));
+            textBoxOutput.Text = registry.GetValue("OutputFolder", FileUtils.GetOutputFolderPersonal(Path.GetFileNameWithoutExtension(Application.ExecutablePath)));
             optionsChanged = false;
 
             GetPath();
