@@ -1,7 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -35,6 +37,61 @@ namespace Tests
                         return method.Invoke(target, args);
             }
             throw new MissingMethodException(target.GetType().Name, name);
+        }
+
+        /// <summary>
+        /// Runs act on the next modal window that opens (a dialog shown by the code under test).
+        /// </summary>
+        public static void WhenDialogOpens(Action<Form> act)
+        {
+            Timer timer = new Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+                if (dialog == null)
+                    return;
+                timer.Dispose();
+                act(dialog);
+            };
+            timer.Start();
+        }
+
+        public static void Click(Form dialog, string buttonText)
+        {
+            dialog.Controls.OfType<Button>().First(b => b.Text == buttonText).PerformClick();
+        }
+
+        /// <summary>
+        /// Answers the next file dialog with the names typed in its name box ("a" "b" for several).
+        /// </summary>
+        public static void AnswerFileDialog(string names)
+        {
+            WhenDialogOpens(dialog =>
+            {
+                Label label = dialog.Controls.OfType<Label>().First(l => l.Text == "File name:");
+                dialog.Controls.OfType<ComboBox>().OrderBy(c => Math.Abs(c.Top - label.Top)).First().Text = names;
+                dialog.Controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
+            });
+        }
+
+        public static void AnswerFolderDialog(string folder)
+        {
+            WhenDialogOpens(dialog =>
+            {
+                Control tree = dialog.Controls.Cast<Control>().First(c => c.GetType().Name == "FolderBrowserTreeView");
+                FolderBrowserDialog owner = (FolderBrowserDialog)tree.GetType().GetField("parentDialog", Any).GetValue(tree);
+                owner.SelectedPath = folder;
+                Click(dialog, "OK");
+            });
+        }
+
+        /// <summary>
+        /// A short tone made by ffmpeg, with a title and artist where the format takes tags.
+        /// </summary>
+        public static string Tone(string folder, string name, int seconds, string title = "Song")
+        {
+            return Ffmpeg(Path.Combine(folder, name), "-f lavfi -i sine=d=" + seconds + " -metadata title=" + title + " -metadata artist=Band");
         }
 
         public static string NewFolder()

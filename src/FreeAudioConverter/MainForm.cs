@@ -1472,13 +1472,12 @@ namespace FreeAudioConverter
                     foreach (string fileName in dialog.FileNames)
                     {
                         AudioTags tags = new AudioTags(genres);
+                        tags.Open(fileName);
                         bool exists = false;
-                        for (int i = 0; i < treeGridViewFiles.Nodes.Count; i++)
+                        for (int i = 0; i < fileData.Count; i++)
                         {
-                            // Same reference comparison against the tree grid's Tag values, not
-                            // against fileData. A path already in fileData can therefore be added
-                            // again from this menu.
-                            if (treeGridViewFiles.Nodes[i].Tag == (object)fileName)
+                            // A path already in fileData is not added again.
+                            if (fileData[i].fileName == fileName)
                                 exists = true;
                         }
                         if (!exists)
