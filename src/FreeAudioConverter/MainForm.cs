@@ -714,6 +714,7 @@ namespace FreeAudioConverter
 
         private void ConvertingFinished(EventArgs e)
         {
+            OnConvertingDone(conv.Succeeded, conv.ResultText);
         }
 
         private void OnCultureChanged(string culture)
@@ -862,7 +863,7 @@ namespace FreeAudioConverter
 
         /// <summary>
         /// Deletes every path held in fileData unless SaveTempFiles is set. The first failed delete
-        /// stops the loop. The list view is cleared on both paths.
+        /// stops the loop. The list is cleared on both paths.
         /// </summary>
         private void DeleteTempFiles()
         {
@@ -875,11 +876,11 @@ namespace FreeAudioConverter
                 }
                 catch (Exception)
                 {
-                    listViewFiles.Clear();
+                    MenuItemClear_Click(null, EventArgs.Empty);
                     return;
                 }
             }
-            listViewFiles.Clear();
+            MenuItemClear_Click(null, EventArgs.Empty);
         }
 
         private void ShowProgress()

@@ -8,7 +8,7 @@ using AlnoZa.Utils;
 namespace AlnoZa.DialogForms
 {
     /// <summary>
-    /// The options dialog: language, shut down when done, keep temporary files. OK keeps them in
+    /// The options dialog: language, shut down when done, keep the source files. OK keeps them in
     /// the program's settings and announces a new language.
     /// </summary>
     public partial class FormOptions : LocalizableForm
@@ -41,7 +41,7 @@ namespace AlnoZa.DialogForms
                 comboBoxLanguage.Items.Add(culture);
             checkBoxShutDown.Text = "Shut down the computer when done";
             checkBoxShutDown.SetBounds(10, 45, 315, 24);
-            checkBoxSaveTempFiles.Text = "Keep temporary files";
+            checkBoxSaveTempFiles.Text = "Keep the source files after converting";
             checkBoxSaveTempFiles.SetBounds(10, 75, 315, 24);
             Button buttonOk = new Button();
             buttonOk.Text = "OK";
@@ -64,7 +64,7 @@ namespace AlnoZa.DialogForms
 
         public bool SaveTempFiles
         {
-            get { return registry.GetValue("SaveTempFiles", false); }
+            get { return registry.GetValue("SaveTempFiles", true); }
         }
 
         private void ShowSettings()
