@@ -57,9 +57,13 @@ namespace Tests
             timer.Start();
         }
 
-        public static void Click(Form dialog, string buttonText)
+        public static void Click(Control dialog, string buttonText)
         {
-            dialog.Controls.OfType<Button>().First(b => b.Text == buttonText).PerformClick();
+            Button button = dialog.Controls.OfType<Button>().FirstOrDefault(b => b.Text == buttonText);
+            if (button != null)
+                button.PerformClick();
+            else
+                Click(dialog.Controls.OfType<Panel>().First(p => p.Controls.OfType<Button>().Any(b => b.Text == buttonText)), buttonText);
         }
 
         /// <summary>

@@ -1590,12 +1590,13 @@ namespace FreeAudioConverter
 
                 TagsForm tagsForm = new TagsForm(fileData, fileNumber, listViewFiles.SelectedItems.Count, multiTags, profileIndex, genres);
                 tagsForm.ShowDialog();
-                // After the dialog, the tags of each selected file are reread from disk into one
-                // AudioTags instance, so all of those entries end up sharing that single object.
+                // After the dialog, the tags of each selected file are reread from disk, each into
+                // its own AudioTags instance.
                 if (listViewFiles.SelectedItems.Count >= 2)
                 {
                     foreach (ListViewItem item in listViewFiles.SelectedItems)
                     {
+                        tags = new AudioTags(log);
                         tags.Open(item.Text);
                         foreach (ConvertInfo info in fileData)
                         {

@@ -550,9 +550,10 @@ namespace FreeAudioConverter
 
         private void presetComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // The event also fires during construction, before all lists are filled. Selecting
-            // into an empty list would fail.
-            if (channelsComboBox.Items.Count != 0 && bitrateComboBox.Items.Count != 0 && sampleRateComboBox.Items.Count != 0)
+            // The event also fires during construction, before all lists are filled, and under
+            // Mono with no selection while Delete removes the chosen preset. Selecting into an
+            // empty list would fail.
+            if (channelsComboBox.Items.Count != 0 && bitrateComboBox.Items.Count != 0 && sampleRateComboBox.Items.Count != 0 && presetComboBox.SelectedItem != null)
             {
                 ComboBoxItem<Preset> cbItem = presetComboBox.SelectedItem as ComboBoxItem<Preset>;
 
