@@ -480,6 +480,7 @@ namespace FreeAudioConverter
             resources.ApplyResources(this.textBoxOutput, "textBoxOutput");
             this.textBoxOutput.Name = "textBoxOutput";
             this.textBoxOutput.TextChanged += new System.EventHandler(this.TextBoxOutput_TextChanged);
+            this.textBoxOutput.Validated += new System.EventHandler(this.TextBoxOutput_Validated);
             // 
             // labelOutput
             // 
@@ -564,6 +565,7 @@ namespace FreeAudioConverter
             this.MaximizeBox = false;
             this.Name = "MainForm";
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.MainForm_FormClosed);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
             this.panelMain.ResumeLayout(false);
             this.panelMain.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.treeGridViewFiles)).EndInit();
@@ -633,7 +635,7 @@ namespace FreeAudioConverter
                 MessageBox.Show("Loading Preset XML has failed.");
             }
 
-            textBoxOutput.Text = registry.GetValue("out", FileUtils.GetOutputFolderPersonal(Path.GetFileNameWithoutExtension(Application.ExecutablePath)));
+            textBoxOutput.Text = registry.GetValue("OutputFolder", FileUtils.GetOutputFolderPersonal(Path.GetFileNameWithoutExtension(Application.ExecutablePath)));
             optionsChanged = false;
 
             GetPath();
@@ -712,6 +714,7 @@ namespace FreeAudioConverter
 
         private void ConvertingFinished(EventArgs e)
         {
+            OnConvertingDone(conv.Succeeded, conv.ResultText);
         }
 
         private void OnCultureChanged(string culture)
@@ -860,7 +863,7 @@ namespace FreeAudioConverter
 
         /// <summary>
         /// Deletes every path held in fileData unless SaveTempFiles is set. The first failed delete
-        /// stops the loop. The list view is cleared on both paths.
+        /// stops the loop. The list is cleared on both paths.
         /// </summary>
         private void DeleteTempFiles()
         {
@@ -873,11 +876,11 @@ namespace FreeAudioConverter
                 }
                 catch (Exception)
                 {
-                    listViewFiles.Clear();
+                    MenuItemClear_Click(null, EventArgs.Empty);
                     return;
                 }
             }
-            listViewFiles.Clear();
+            MenuItemClear_Click(null, EventArgs.Empty);
         }
 
         private void ShowProgress()
@@ -1470,13 +1473,12 @@ namespace FreeAudioConverter
                     foreach (string fileName in dialog.FileNames)
                     {
                         AudioTags tags = new AudioTags(genres);
+                        tags.Open(fileName);
                         bool exists = false;
-                        for (int i = 0; i < treeGridViewFiles.Nodes.Count; i++)
+                        for (int i = 0; i < fileData.Count; i++)
                         {
-                            // Same reference comparison against the tree grid's Tag values, not
-                            // against fileData. A path already in fileData can therefore be added
-                            // again from this menu.
-                            if (treeGridViewFiles.Nodes[i].Tag == (object)fileName)
+                            // A path already in fileData is not added again.
+                            if (fileData[i].fileName == fileName)
                                 exists = true;
                         }
                         if (!exists)
@@ -1588,12 +1590,13 @@ namespace FreeAudioConverter
 
                 TagsForm tagsForm = new TagsForm(fileData, fileNumber, listViewFiles.SelectedItems.Count, multiTags, profileIndex, genres);
                 tagsForm.ShowDialog();
-                // After the dialog, the tags of each selected file are reread from disk into one
-                // AudioTags instance, so all of those entries end up sharing that single object.
+                // After the dialog, the tags of each selected file are reread from disk, each into
+                // its own AudioTags instance.
                 if (listViewFiles.SelectedItems.Count >= 2)
                 {
                     foreach (ListViewItem item in listViewFiles.SelectedItems)
                     {
+                        tags = new AudioTags(log);
                         tags.Open(item.Text);
                         foreach (ConvertInfo info in fileData)
                         {
