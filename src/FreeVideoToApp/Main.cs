@@ -54,7 +54,7 @@ namespace FreeVideoToApp
         {
             InitializeComponent();
             appRegKey = Programs.VIDEO_TO_APP_REGISTRY_KEY;
-            m = new AlnoZa.VideoFileToIPOD.PresetCollection(AppDomain.CurrentDomain.BaseDirectory + "VideoPresets.xml");
+            m = new AlnoZa.VideoFileToIPOD.PresetCollection(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VideoPresets.xml"));
             n = new DummyExtender();
             r = new AudioPlayer();
             qteBHjcJxq = GetProvider();
