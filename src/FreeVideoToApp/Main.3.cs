@@ -37,8 +37,8 @@ namespace FreeVideoToApp
 				this.U7eBh1OXgs.AdjustFormatCombo(m.Categories.Count == 1 && m.Categories[0] == s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(2560));
 			}
 			GetProgressForm().SetCaptionBase(Res.GetString("uiProgressDlgTitleConverting"), true);
-			// The handler is detached while Y0UA2DVe2 runs and attached again afterwards, so the
-			// list refill does not fire ah.
+			// The handler is detached while UpdateLists runs and attached again afterwards, so the
+			// list refill does not fire it.
 			comboBox.SelectedIndexChanged -= new EventHandler(this.comboBoxCategory_SelectedIndexChanged);
 			UpdateLists();
 			comboBox.SelectedIndexChanged += new EventHandler(this.comboBoxCategory_SelectedIndexChanged);
