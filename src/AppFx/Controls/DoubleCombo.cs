@@ -79,7 +79,8 @@ namespace AlnoZa.Controls
                 CustomListItem<CustomListItemRow> item = (CustomListItem<CustomListItemRow>)Items[e.Index];
                 bool selected = (e.State & DrawItemState.Selected) != 0;
                 TextRenderer.DrawText(e.Graphics, item.Rows[0].Text, Line1Font, new Point(e.Bounds.X + 2, e.Bounds.Y + 1), e.ForeColor);
-                if (item.Rows.Count > 1)
+                // The second row is drawn only where the entry is high enough for it.
+                if (item.Rows.Count > 1 && e.Bounds.Height >= Line1Font.Height + Line2Font.Height)
                     TextRenderer.DrawText(e.Graphics, item.Rows[1].Text, Line2Font, new Point(e.Bounds.X + 2, e.Bounds.Y + Line1Font.Height + 2), selected ? e.ForeColor : SystemColors.GrayText);
             }
             e.DrawFocusRectangle();
