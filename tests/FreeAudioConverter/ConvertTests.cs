@@ -89,5 +89,17 @@ namespace Tests.FreeAudioConverterTests
             Assert.Equal("1 of 2 file(s) were not converted", Lines().Last());
             Assert.Contains(Functions.FinishSound.Stopped.ToString(), Functions.Requests.Last());
         }
+    
+        [Fact]
+        public void StopEndsTheRunAndShutDownIsRequestedAfterASuccessfulRun()
+        {
+            string longFile = Ffmpeg(Path.Combine(folder, "long.mp3"), "-f lavfi -i sine=d=600 -b:a 32k");
+            Field<FormProgress>(form, "formProgress").Shown += delegate { Click(Progress, "Stop"); };
+            Convert("MP3", longFile);
+            Assert.Equal("Process stopped", Lines().Last());
+            new Regedit(Programs.WORK_AUDIO_CONVERTER_REGISTRY_KEY).SetValue("ShutDown", true);
+            Convert("WAV", Tone(folder, "short.wav", 1));
+            Assert.Equal("Shoot False True", Functions.Requests.Last());
+        }
     }
 }
