@@ -1,5 +1,5 @@
-using System.Drawing;
 using System.Windows.Forms;
+using AlnoZa.AppFx;
 
 namespace FreeAudioConverter
 {
@@ -14,24 +14,10 @@ namespace FreeAudioConverter
         public PresetName(ref string presetNameText)
         {
             presetName = presetNameText;
-            Text = "Preset name";
-            ClientSize = new Size(300, 80);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = MinimizeBox = ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
+            LocalizableForm.MakeDialog(this, "Preset name", 300, 80, delegate { presetName = textBoxName.Text.Trim(); });
             textBoxName.SetBounds(10, 10, 280, 24);
             textBoxName.Text = presetNameText;
-            Button buttonOk = new Button();
-            buttonOk.Text = "OK";
-            buttonOk.SetBounds(112, 45, 85, 28);
-            buttonOk.Click += delegate { presetName = textBoxName.Text.Trim(); DialogResult = DialogResult.OK; };
-            Button buttonCancel = new Button();
-            buttonCancel.Text = "Cancel";
-            buttonCancel.DialogResult = DialogResult.Cancel;
-            buttonCancel.SetBounds(205, 45, 85, 28);
-            AcceptButton = buttonOk;
-            CancelButton = buttonCancel;
-            Controls.AddRange(new Control[] { textBoxName, buttonOk, buttonCancel });
+            Controls.Add(textBoxName);
         }
 
         /// <summary>

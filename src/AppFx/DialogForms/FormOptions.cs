@@ -27,11 +27,7 @@ namespace AlnoZa.DialogForms
         {
             registry = new Regedit(registryKey);
             Owner = owner;
-            Text = "Options";
-            ClientSize = new Size(340, 170);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = MinimizeBox = ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
+            MakeDialog(this, "Options", 340, 145, Apply);
             Label labelLanguage = new Label();
             labelLanguage.Text = "Language:";
             labelLanguage.SetBounds(10, 14, 90, 20);
@@ -43,17 +39,7 @@ namespace AlnoZa.DialogForms
             checkBoxShutDown.SetBounds(10, 45, 315, 24);
             checkBoxSaveTempFiles.Text = "Keep the source files after converting";
             checkBoxSaveTempFiles.SetBounds(10, 75, 315, 24);
-            Button buttonOk = new Button();
-            buttonOk.Text = "OK";
-            buttonOk.SetBounds(150, 130, 85, 28);
-            buttonOk.Click += delegate { Apply(); };
-            Button buttonCancel = new Button();
-            buttonCancel.Text = "Cancel";
-            buttonCancel.DialogResult = DialogResult.Cancel;
-            buttonCancel.SetBounds(243, 130, 85, 28);
-            AcceptButton = buttonOk;
-            CancelButton = buttonCancel;
-            Controls.AddRange(new Control[] { labelLanguage, comboBoxLanguage, checkBoxShutDown, checkBoxSaveTempFiles, buttonOk, buttonCancel });
+            Controls.AddRange(new Control[] { labelLanguage, comboBoxLanguage, checkBoxShutDown, checkBoxSaveTempFiles });
             VisibleChanged += delegate { if (Visible) ShowSettings(); };
         }
 
@@ -81,7 +67,6 @@ namespace AlnoZa.DialogForms
             registry.SetValue("ShutDown", checkBoxShutDown.Checked);
             registry.SetValue("SaveTempFiles", checkBoxSaveTempFiles.Checked);
             string culture = (string)comboBoxLanguage.SelectedItem;
-            DialogResult = DialogResult.OK;
             if (culture != Thread.CurrentThread.CurrentUICulture.Name && CultureChanged != null)
                 CultureChanged(culture);
         }

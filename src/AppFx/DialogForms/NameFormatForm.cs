@@ -22,11 +22,7 @@ namespace AlnoZa.DialogForms
         public NameFormatForm(string registryKey, bool showExtension)
         {
             registry = new Regedit(registryKey);
-            Text = "Output file names";
-            ClientSize = new Size(340, 190);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = MinimizeBox = ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
+            MakeDialog(this, "Output file names", 340, 190, Save);
             AddRow("Prefix:", textBoxPrefix, 10);
             AddRow("Suffix:", textBoxSuffix, 40);
             AddRow("Separator:", comboBoxSeparator, 70);
@@ -36,17 +32,7 @@ namespace AlnoZa.DialogForms
             checkBoxAddNumbers.SetBounds(10, 100, 315, 24);
             checkBoxReplaceSpaces.Text = "Replace spaces with the separator";
             checkBoxReplaceSpaces.SetBounds(10, 125, 315, 24);
-            Button buttonOk = new Button();
-            buttonOk.Text = "OK";
-            buttonOk.SetBounds(150, 155, 85, 28);
-            buttonOk.Click += delegate { Save(); DialogResult = DialogResult.OK; };
-            Button buttonCancel = new Button();
-            buttonCancel.Text = "Cancel";
-            buttonCancel.DialogResult = DialogResult.Cancel;
-            buttonCancel.SetBounds(243, 155, 85, 28);
-            AcceptButton = buttonOk;
-            CancelButton = buttonCancel;
-            Controls.AddRange(new Control[] { checkBoxAddNumbers, checkBoxReplaceSpaces, buttonOk, buttonCancel });
+            Controls.AddRange(new Control[] { checkBoxAddNumbers, checkBoxReplaceSpaces });
             VisibleChanged += delegate { if (Visible) Read(); };
         }
 

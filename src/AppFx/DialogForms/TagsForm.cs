@@ -52,11 +52,7 @@ namespace AlnoZa.DialogForms
 
         private void Build(string[] genres)
         {
-            Text = "Tags";
-            ClientSize = new Size(360, 300);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = MinimizeBox = ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
+            MakeDialog(this, "Tags", 360, 295, Apply);
             for (int i = 0; i < Keys.Length; i++)
             {
                 Label label = new Label();
@@ -80,17 +76,7 @@ namespace AlnoZa.DialogForms
             }
             checkBoxKeep.Text = "Keep these tags";
             checkBoxKeep.SetBounds(10, 222, 330, 24);
-            Button buttonOk = new Button();
-            buttonOk.Text = "OK";
-            buttonOk.SetBounds(170, 260, 85, 28);
-            buttonOk.Click += delegate { Apply(); DialogResult = DialogResult.OK; };
-            Button buttonCancel = new Button();
-            buttonCancel.Text = "Cancel";
-            buttonCancel.DialogResult = DialogResult.Cancel;
-            buttonCancel.SetBounds(262, 260, 85, 28);
-            AcceptButton = buttonOk;
-            CancelButton = buttonCancel;
-            Controls.AddRange(new Control[] { checkBoxKeep, buttonOk, buttonCancel });
+            Controls.Add(checkBoxKeep);
         }
 
         private void Apply()
