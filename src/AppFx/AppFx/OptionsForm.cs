@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 using AlnoZa.AppFxApi;
 using AlnoZa.DialogForms;
@@ -18,6 +17,7 @@ namespace AlnoZa.AppFx
         private readonly ComboBox comboBoxLanguage = new ComboBox();
         private readonly ComboBox comboBoxTheme = new ComboBox();
         private readonly CheckBox checkBoxShutDown = new CheckBox();
+        private PropsProvider props;
 
         public event FormOptions.CurrentCultureChangedHandler CultureChanged;
         public event EventHandler AppThemeChanged;
@@ -26,11 +26,7 @@ namespace AlnoZa.AppFx
         public OptionsForm(Form owner)
         {
             Owner = owner;
-            Text = "Options";
-            ClientSize = new Size(340, 170);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = MinimizeBox = ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
+            MakeDialog(this, "Options", 340, 170, Apply);
             AddRow("Language:", comboBoxLanguage, 10);
             comboBoxLanguage.Items.AddRange(Cultures);
             AddRow("Theme:", comboBoxTheme, 40);
@@ -38,19 +34,9 @@ namespace AlnoZa.AppFx
             checkBoxShutDown.SetBounds(10, 72, 315, 24);
             Button buttonUpdates = new Button();
             buttonUpdates.Text = "Check for updates";
-            buttonUpdates.SetBounds(10, 130, 130, 28);
+            buttonUpdates.SetBounds(10, 135, 130, 28);
             buttonUpdates.Click += delegate { if (CheckUpdatesClicked != null) CheckUpdatesClicked(this, EventArgs.Empty); };
-            Button buttonOk = new Button();
-            buttonOk.Text = "OK";
-            buttonOk.DialogResult = DialogResult.OK;
-            buttonOk.SetBounds(150, 130, 85, 28);
-            Button buttonCancel = new Button();
-            buttonCancel.Text = "Cancel";
-            buttonCancel.DialogResult = DialogResult.Cancel;
-            buttonCancel.SetBounds(243, 130, 85, 28);
-            AcceptButton = buttonOk;
-            CancelButton = buttonCancel;
-            Controls.AddRange(new Control[] { checkBoxShutDown, buttonUpdates, buttonOk, buttonCancel });
+            Controls.AddRange(new Control[] { checkBoxShutDown, buttonUpdates });
         }
 
         private void AddRow(string caption, ComboBox comboBox, int top)
@@ -66,32 +52,36 @@ namespace AlnoZa.AppFx
 
         public DialogResult ShowModal(PropsProvider props)
         {
-            string culture = props.Get(Defs.PN.CurrentCulture.ToString(), "");
-            string theme = props.Get(Defs.PN.CurrentTheme.ToString(), "");
-            comboBoxLanguage.SelectedItem = culture;
+            this.props = props;
+            comboBoxLanguage.SelectedItem = props.Get(Defs.PN.CurrentCulture.ToString(), "");
             if (comboBoxLanguage.SelectedIndex == -1)
                 comboBoxLanguage.SelectedIndex = 0;
             comboBoxTheme.Items.Clear();
             foreach (string name in props.Get(Defs.PN.AvailableThemes.ToString(), "").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
                 comboBoxTheme.Items.Add(name);
-            comboBoxTheme.SelectedItem = theme;
+            comboBoxTheme.SelectedItem = props.Get(Defs.PN.CurrentTheme.ToString(), "");
             comboBoxTheme.Enabled = comboBoxTheme.Items.Count != 0;
             checkBoxShutDown.Checked = props.Get(Defs.PN.ShutDown, 0) == 1;
-            DialogResult result = ShowDialog(Owner);
-            if (result != DialogResult.OK)
-                return result;
+            return ShowDialog(Owner);
+        }
+
+        private void Apply()
+        {
             props.Set(Defs.PN.ShutDown, checkBoxShutDown.Checked ? 1 : 0);
-            string newCulture = (string)comboBoxLanguage.SelectedItem;
-            props.Set(Defs.PN.CurrentCulture, newCulture);
-            if (newCulture != culture && CultureChanged != null)
-                CultureChanged(newCulture);
-            if (comboBoxTheme.SelectedItem != null && (string)comboBoxTheme.SelectedItem != theme)
+            string culture = (string)comboBoxLanguage.SelectedItem;
+            if (culture != props.Get(Defs.PN.CurrentCulture.ToString(), ""))
             {
-                props.Set(Defs.PN.CurrentTheme, comboBoxTheme.SelectedItem);
+                props.Set(Defs.PN.CurrentCulture, culture);
+                if (CultureChanged != null)
+                    CultureChanged(culture);
+            }
+            string theme = (string)comboBoxTheme.SelectedItem;
+            if (theme != null && theme != props.Get(Defs.PN.CurrentTheme.ToString(), ""))
+            {
+                props.Set(Defs.PN.CurrentTheme, theme);
                 if (AppThemeChanged != null)
                     AppThemeChanged(this, EventArgs.Empty);
             }
-            return result;
         }
     }
 }
