@@ -64,13 +64,7 @@ namespace FreeVideoToApp
             CsNBuCiPkf = true;
             textBox.Text = GetProvider().Get(Defs.PN.OutputFolder.ToString(), FileUtils.GetOutputFolderPersonal(Application.ProductName));
             UpdateLists();
-            // As DvsMain.Init, but with the progress window made first: SetCulture makes it, and
-            // LocalizationManager can't take a new window while it applies the culture.
-            registry = new Regedit(appRegKey);
-            locMgr = new LocalizationManager(appRegKey);
-            GetProgressForm();
-            locMgr.Add(this);
-            locMgr.ApplyCultureForAll(locMgr.ReadCurrentCulture());
+            Init(appRegKey);
         }
 
         protected override void OnFormClosing(object sender, FormClosingEventArgs e)

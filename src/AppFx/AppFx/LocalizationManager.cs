@@ -38,7 +38,7 @@ namespace AlnoZa.AppFx
         {
             if (!string.IsNullOrEmpty(culture))
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo(culture);
-            foreach (ILocalizable item in items)
+            foreach (ILocalizable item in items.ToArray())
                 item.SetCulture(CurrentCulture);
         }
 
