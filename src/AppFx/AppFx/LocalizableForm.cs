@@ -47,5 +47,18 @@ namespace AlnoZa.AppFx
             form.CancelButton = buttonCancel;
             form.Controls.AddRange(new Control[] { buttonOk, buttonCancel });
         }
+
+        /// <summary>
+        /// Adds a row of the dialog: the caption on the left, the control beside it.
+        /// </summary>
+        protected void AddRow(string caption, Control control, int top)
+        {
+            Label label = new Label();
+            label.Text = caption;
+            label.SetBounds(10, top + 4, 90, 20);
+            control.SetBounds(100, top, 225, 24);
+            Controls.Add(label);
+            Controls.Add(control);
+        }
     }
 }

@@ -36,16 +36,6 @@ namespace AlnoZa.DialogForms
             VisibleChanged += delegate { if (Visible) Read(); };
         }
 
-        private void AddRow(string caption, Control control, int top)
-        {
-            Label label = new Label();
-            label.Text = caption;
-            label.SetBounds(10, top + 4, 90, 20);
-            control.SetBounds(100, top, 225, 24);
-            Controls.Add(label);
-            Controls.Add(control);
-        }
-
         private void Read()
         {
             textBoxPrefix.Text = registry.GetValue("NamePrefix", "");
