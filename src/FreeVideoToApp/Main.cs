@@ -57,6 +57,7 @@ namespace FreeVideoToApp
             m = new AlnoZa.VideoFileToIPOD.PresetCollection(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VideoPresets.xml"));
             n = new DummyExtender();
             r = new AudioPlayer();
+            propman[PresetEditor_PN] = typeof(PresetEditorForm).AssemblyQualifiedName;
             qteBHjcJxq = GetProvider();
             S9fBPVoV8I = new System.Resources.ResourceManager(typeof(Main));
             U7eBh1OXgs = new LayoutAdjuster();
