@@ -12,6 +12,9 @@ namespace AlnoZa.DialogForms
         public NameFormatForm(string sectionName, string registryKey, bool showExtension)
             : this(registryKey + "\\" + sectionName, showExtension)
         {
+            // The video's names have no running number.
+            checkBoxAddNumbers.Visible = false;
+            checkBoxReplaceSpaces.Top = checkBoxAddNumbers.Top;
         }
 
         /// <summary>

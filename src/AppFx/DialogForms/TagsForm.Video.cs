@@ -1,7 +1,7 @@
 using System.Collections.Generic;
+using System.Reflection;
 using System.Windows.Forms;
 using AlnoZa.AppFxApi;
-using TagKeys = AlnoZa.AudioUtils.AudioTags;
 
 namespace AlnoZa.DialogForms
 {
@@ -9,33 +9,34 @@ namespace AlnoZa.DialogForms
     {
         public TagsForm() : this(new string[0], null)
         {
+            // The video program keeps no tags for the next files.
+            checkBoxKeep.Visible = false;
         }
 
         /// <summary>
-        /// Shows the tags of the first item; OK puts the values shown into every item's tags.
+        /// Shows the items' tags, a field blank where they differ; OK puts each changed field into
+        /// every item's tags and keeps the others' own values.
         /// </summary>
         public bool ShowModal(IWin32Window owner, IList<ConversionItem> items)
         {
-            ConversionInfo first = items.Count == 0 ? new ConversionInfo() : items[0].Info;
-            fields[TagKeys.title_PN].Text = first.Title;
-            fields[TagKeys.artist_PN].Text = first.Artist;
-            fields[TagKeys.album_PN].Text = first.Album;
-            fields[TagKeys.year_PN].Text = first.Year;
-            fields[TagKeys.track_PN].Text = first.Track;
-            fields[TagKeys.genre_PN].Text = first.Genre;
-            fields[TagKeys.comment_PN].Text = first.Comment;
+            foreach (string key in Keys)
+            {
+                // The keys are the names of ConversionInfo's tag properties.
+                PropertyInfo tag = typeof(ConversionInfo).GetProperty(key);
+                string value = null;
+                foreach (ConversionItem item in items)
+                {
+                    string itemValue = (string)tag.GetValue(item.Info) ?? "";
+                    value = value == null || value == itemValue ? itemValue : "";
+                }
+                shown[key] = fields[key].Text = value ?? "";
+            }
             if (ShowDialog(owner) != DialogResult.OK)
                 return false;
-            foreach (ConversionItem item in items)
-            {
-                item.Info.Title = fields[TagKeys.title_PN].Text;
-                item.Info.Artist = fields[TagKeys.artist_PN].Text;
-                item.Info.Album = fields[TagKeys.album_PN].Text;
-                item.Info.Year = fields[TagKeys.year_PN].Text;
-                item.Info.Track = fields[TagKeys.track_PN].Text;
-                item.Info.Genre = fields[TagKeys.genre_PN].Text;
-                item.Info.Comment = fields[TagKeys.comment_PN].Text;
-            }
+            foreach (string key in Keys)
+                if (fields[key].Text != shown[key])
+                    foreach (ConversionItem item in items)
+                        typeof(ConversionInfo).GetProperty(key).SetValue(item.Info, fields[key].Text);
             return true;
         }
     }
