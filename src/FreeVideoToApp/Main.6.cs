@@ -160,14 +160,14 @@ namespace FreeVideoToApp
 		private void OnDvdVideoConverterClick(object sender, EventArgs e)
 		{
 			Process process = new Process();
-			process.StartInfo.FileName = Programs.GetAppPath(appAsmName);
+			process.StartInfo.FileName = Programs.GetAppPath(Programs.ID.FreeDVDVideoConverter.ToString());
 
 			// Starts the converter when its executable path exists, passing the current culture
 			// name; otherwise falls back to opening its web page.
 			if (FileExists(process.StartInfo.FileName))
 			{
 				process.StartInfo.Arguments = System.Threading.Thread.CurrentThread.CurrentUICulture.Name;
-				process.Start();
+				Shell.Start(process.StartInfo.FileName, process.StartInfo.Arguments);
 				return;
 			}
 
@@ -178,7 +178,7 @@ namespace FreeVideoToApp
 			if (!IsNullOrEmpty(lang))
 				AppendFormatOne(sb, s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(4474), lang);
 			AppendText(sb, Programs.GetProgramPageUrlSubstring(Programs.ID.FreeDVDVideoConverter));
-			Process.Start(sb.ToString());
+			Shell.Start(sb.ToString(), "");
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -42,6 +42,9 @@ namespace FreeVideoToApp
             this.removeMenuItem = new ToolStripMenuItem();
             this.menuItem4 = new ToolStripMenuItem();
             this.menuItem5 = new ToolStripMenuItem();
+            this.separator6 = new ToolStripSeparator();
+            this.dvdVideoConverterMenuItem = new ToolStripMenuItem();
+            this.restartMenuItem = new ToolStripMenuItem();
             this.saveFileDialog = new SaveFileDialog();
             this.openFileDialog2 = new OpenFileDialog();
             this.timer1 = new Timer(this.components);
@@ -89,7 +92,10 @@ namespace FreeVideoToApp
                 this.separator5,
                 this.removeMenuItem,
                 this.menuItem4,
-                this.menuItem5
+                this.menuItem5,
+                this.separator6,
+                this.dvdVideoConverterMenuItem,
+                this.restartMenuItem
             });
             this.contextMenuStrip.Name = "contextMenuStrip";
             componentResourceManager.ApplyResources(this.contextMenuStrip, "contextMenuStrip");
@@ -137,6 +143,14 @@ namespace FreeVideoToApp
             this.menuItem5.Name = "menuItem5";
             componentResourceManager.ApplyResources(this.menuItem5, "menuItem5");
             this.menuItem5.Click += new EventHandler(this.OnLoadFormatsClick);
+            this.separator6.Name = "sep6";
+            componentResourceManager.ApplyResources(this.separator6, "sep6");
+            this.dvdVideoConverterMenuItem.Name = "dvd_video_converter";
+            componentResourceManager.ApplyResources(this.dvdVideoConverterMenuItem, "dvd_video_converter");
+            this.dvdVideoConverterMenuItem.Click += new EventHandler(this.OnDvdVideoConverterClick);
+            this.restartMenuItem.Name = "restart";
+            componentResourceManager.ApplyResources(this.restartMenuItem, "restart");
+            this.restartMenuItem.Click += new EventHandler(this.OnRestartClick);
             this.saveFileDialog.DefaultExt = "mp3";
             componentResourceManager.ApplyResources(this.saveFileDialog, "saveFileDialog");
             componentResourceManager.ApplyResources(this.openFileDialog2, "openFileDialog2");
@@ -293,11 +307,14 @@ namespace FreeVideoToApp
         private ToolStripMenuItem removeAllMenuItem;
         private ToolStripMenuItem outputFolderMenuItem;
         private ToolStripMenuItem removeMenuItem;
+        private ToolStripMenuItem dvdVideoConverterMenuItem;
+        private ToolStripMenuItem restartMenuItem;
         private ToolStripSeparator separator1;
         private ToolStripSeparator separator2;
         private ToolStripSeparator separator3;
         private ToolStripSeparator separator4;
         private ToolStripSeparator separator5;
+        private ToolStripSeparator separator6;
         private Timer timer1;
         private Timer timer2;
         private ToolTip toolTip;
