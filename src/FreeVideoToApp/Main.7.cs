@@ -233,6 +233,7 @@ namespace FreeVideoToApp
             componentResourceManager.ApplyResources(this.textBox, "textBox");
             this.textBox.Name = "textBox";
             this.textBox.TextChanged += new EventHandler(this.OnEmptyClick);
+            this.textBox.Leave += new EventHandler(this.buttonFilesOutput_Click);
             componentResourceManager.ApplyResources(this.renameButton, "renameButton");
             this.renameButton.Name = "renameButton";
             this.renameButton.UseVisualStyleBackColor = true;

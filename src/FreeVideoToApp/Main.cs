@@ -62,6 +62,7 @@ namespace FreeVideoToApp
             U7eBh1OXgs = new LayoutAdjuster();
             U7eBh1OXgs.Init(this);
             CsNBuCiPkf = true;
+            SetDialogFilter(openFileDialog, S9fBPVoV8I.GetString("openFileDialog.Filter"));
             textBox.Text = GetProvider().Get(Defs.PN.OutputFolder.ToString(), FileUtils.GetOutputFolderPersonal(Application.ProductName));
             UpdateLists();
             Init(appRegKey);
