@@ -276,7 +276,7 @@ namespace FreeVideoToApp
 			for (int i = 0; i < count; i++)
 			{
 				// The row being played is toggled through the play handler before it is removed.
-				if (r.FileName == fileListView.SelectedItems[0].Name)
+				if (r.FileName == fileListView.SelectedItems[0].Text)
 				{
 					OnPlayClick(menuItem1, new EventArgs());
 				}
@@ -342,7 +342,7 @@ namespace FreeVideoToApp
 				return;
 			}
 
-			int trackId = 0;
+			int trackId = (int)(sender as ToolStripItem).Tag;
 			ConversionInfo info = (ConversionInfo) item.Info;
 			info.SelectedAudioTrackIds[0] = trackId;
 

@@ -117,15 +117,17 @@ namespace FreeVideoToApp
         private void listView_DragDrop(object sender, DragEventArgs e)
         {
             string[] filePaths = (string[]) e.Data.GetData(DataFormats.FileDrop);
+            System.Collections.Generic.List<string> fileNames = new System.Collections.Generic.List<string>();
             foreach (string filePath in filePaths)
             {
                 // The extension is lowered before lookup, so "A.MP3" matches the same filter entry
                 // as "a.mp3"; files of other types are silently skipped.
-                if (openFileDialog.Filter.Contains(Path.GetExtension(filePath).ToLower()))
+                if (Array.IndexOf(openFileDialog.Filter.Split('|', ';'), "*" + Path.GetExtension(filePath).ToLower()) >= 0)
                 {
-                    AddItemToList(filePath);
+                    fileNames.Add(filePath);
                 }
             }
+            AddItems(fileNames);
             if (fileListView.Items.Count > 0)
             {
                 fileListView.EnsureVisible(fileListView.Items.Count - 1);
