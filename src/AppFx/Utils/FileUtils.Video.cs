@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 
@@ -34,11 +36,24 @@ namespace AlnoZa.Utils
         }
 
         /// <summary>
-        /// Shows the folder in the system's file manager.
+        /// The folders that OpenDirectory could not show, for want of a file manager (none here).
+        /// </summary>
+        public static readonly List<string> UnopenedDirectories = new List<string>();
+
+        /// <summary>
+        /// Shows the folder in the system's file manager; where there is none, the request is
+        /// recorded in UnopenedDirectories.
         /// </summary>
         public static void OpenDirectory(string folder)
         {
-            Process.Start(folder);
+            try
+            {
+                Process.Start(folder);
+            }
+            catch (Win32Exception)
+            {
+                UnopenedDirectories.Add(folder);
+            }
         }
 
         /// <summary>
