@@ -234,7 +234,7 @@ namespace FreeVideoToApp
 			// closed first.
 			if (r.IsOpen)
 				r.Close();
-			Process.Start(path);
+			Shell.Start(path, "");
 		}
 		#endregion
 
