@@ -169,7 +169,7 @@ namespace AlnoZa.AVConverter
                 catch (Exception ex)
                 {
                     log.Error("AVConverter: " + items[i].FileName + ": " + ex.Message);
-                    errorInfos[i] = new BasicErrorInfo(new MediaConverterException((int)DVSConverterError.CONVERSION_FAILED, ex.Message));
+                    errorInfos[i] = new BasicErrorInfo(ex as MediaConverterException ?? new MediaConverterException((int)DVSConverterError.CONVERSION_FAILED, ex.Message));
                 }
                 if (ItemProcessed != null)
                     ItemProcessed(items[i], new ItemProcessedEventArgs(i, errorInfos[i]));
@@ -177,17 +177,30 @@ namespace AlnoZa.AVConverter
             e.Cancel = worker.CancellationPending;
         }
 
+        /// <summary>
+        /// Converts the item with ffmpeg. Paths go to ffmpeg with '/' for '\\'; the output's folder is
+        /// made first, and a failed output is removed. A preset that would take no track of the file is
+        /// an invalid preset.
+        /// </summary>
         private void ConvertItem(ConversionItem item, Preset preset, int index, int count)
         {
-            string arguments = "-y -nostdin -v error -progress pipe:1 -i \"" + item.FileName + "\"";
+            if (item.TrackSet.Tracks.Count == 0 && (item.Info.SelectedVideoTrackId < 0 || preset.VideoWidth <= 0))
+                throw new MediaConverterException((int)DVSConverterError.INVALID_PRESET, "no track of the file suits the preset");
+            string output = item.OutFileName.Replace('\\', '/');
+            Directory.CreateDirectory(Path.GetDirectoryName(output));
+            string arguments = "-y -nostdin -v error -progress pipe:1 -i \"" + item.FileName.Replace('\\', '/') + "\"";
             if (item.Info.SelectedVideoTrackId >= 0 && preset.VideoWidth > 0)
                 arguments += " -map 0:" + item.Info.SelectedVideoTrackId + " -s " + preset.VideoWidth + "x" + preset.VideoHeight;
             else
                 arguments += " -vn";
             if (item.TrackSet.Tracks.Count > 0 && item.Info.SelectedAudioTrackIds.Count > 0)
                 arguments += " -map 0:a:" + item.Info.SelectedAudioTrackIds[0];
-            arguments += " \"" + item.OutFileName + "\"";
+            arguments += " \"" + output + "\"";
             process = Start("ffmpeg", arguments, tempPath);
+            // Errors are read as they come, so a file with many faults can't fill the pipe and stall ffmpeg.
+            System.Text.StringBuilder errors = new System.Text.StringBuilder();
+            process.ErrorDataReceived += delegate(object sender, DataReceivedEventArgs e) { errors.AppendLine(e.Data); };
+            process.BeginErrorReadLine();
             string line;
             while ((line = process.StandardOutput.ReadLine()) != null)
             {
@@ -201,10 +214,12 @@ namespace AlnoZa.AVConverter
                     ProgressChanged(this, new ProgressChangedEventArgs((int)percent, new ProgressState(true, (index * 100 + percent) / count)));
                 }
             }
-            string errors = process.StandardError.ReadToEnd();
             process.WaitForExit();
             if (process.ExitCode != 0)
-                throw new IOException(errors.Trim());
+            {
+                File.Delete(output);
+                throw new IOException(errors.ToString().Trim());
+            }
         }
 
         private static Process Start(string program, string arguments, string workingDirectory)
