@@ -65,10 +65,18 @@ namespace AlnoZa.DialogForms
             AddProcessString(text, image.ToBitmap(), icon.ToString(), color);
         }
 
+        /// <summary>
+        /// Shows the window modally: the caller goes on once the run is over and the window is
+        /// hidden, so what it handed to the run stays in place until then.
+        /// </summary>
         public void ShowProgressForm(IWin32Window owner)
         {
             if (!Visible)
-                Show(owner);
+            {
+                ShowDialog(owner);
+                // Mono leaves the other windows disabled when a modal window ends by being hidden.
+                ((Control)owner).Enabled = true;
+            }
         }
     }
 }
