@@ -74,9 +74,15 @@ namespace AlnoZa.Utils
             }
         }
 
+        /// <summary>
+        /// Writes the tags into the file where it exists (a failed item has no output) and its format
+        /// takes tags. The copy gets a name of its own, as the temp folder may be the file's folder.
+        /// </summary>
         public void Write(string fileName, ConversionInfo info)
         {
-            string copy = Path.Combine(tempPath, Path.GetFileName(fileName));
+            if (!File.Exists(fileName) || !VideoDefs.IsTaggableFormat(fileName))
+                return;
+            string copy = Path.Combine(tempPath, "~tags" + Path.GetExtension(fileName));
             File.Copy(fileName, copy, true);
             using (TagLib.File media = TagLib.File.Create(copy))
             {
