@@ -53,7 +53,7 @@ namespace FreeVideoToApp
                 errorText = new System.Text.StringBuilder(UPdBQIDSCv[e.Index].FileName);
                 exception = stateError.Exc as MediaConverterException;
                 if (exception != null && exception.Code == (int)DVSConverterError.INVALID_PRESET)
-                    errorText.AppendFormat("Error", Resources.ERROR_CONVERT_REASON);
+                    errorText.AppendFormat(" - Error: {0}", Resources.ERROR_CONVERT_REASON);
                 sEbB8w9JXt.AddProcessString(new ProcessingString(errorText.ToString(),
                     sEbB8w9JXt.GetColor(ProgressColorKind.Error)));
                 // Re-adds the in-progress line so that the next progress update has a line to
