@@ -6,7 +6,7 @@ namespace AlnoZa.AppFxApi
     /// <summary>
     /// What a file of the list is converted with: its tracks, length and tags.
     /// </summary>
-    public class ConversionInfo
+    public class ConversionInfo : TagsInfo
     {
         public ConversionInfo()
         {
@@ -18,14 +18,6 @@ namespace AlnoZa.AppFxApi
         public double Duration { get; set; }
         public double OriginalFrameRate { get; set; }
         public List<int> SelectedAudioTrackIds { get; private set; }
-        public string Album { get; set; }
-        public string Artist { get; set; }
-        public string ArtworkFileName { get; set; }
-        public string Comment { get; set; }
-        public string Genre { get; set; }
-        public string Title { get; set; }
-        public string Track { get; set; }
-        public string Year { get; set; }
     }
 
     /// <summary>
