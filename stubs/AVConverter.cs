@@ -152,8 +152,7 @@ namespace AlnoZa.AVConverter
         public void Stop()
         {
             worker.CancelAsync();
-            if (process != null && !process.HasExited)
-                process.Kill();
+            CVideoConverterClass.Kill(process);
         }
 
         private void ConvertAll(IList<ConversionItem> items, Preset preset, DoWorkEventArgs e)
@@ -196,41 +195,21 @@ namespace AlnoZa.AVConverter
             if (item.TrackSet.Tracks.Count > 0 && item.Info.SelectedAudioTrackIds.Count > 0)
                 arguments += " -map 0:a:" + item.Info.SelectedAudioTrackIds[0];
             arguments += " \"" + output + "\"";
-            process = Start("ffmpeg", arguments, tempPath);
-            // Errors are read as they come, so a file with many faults can't fill the pipe and stall ffmpeg.
-            System.Text.StringBuilder errors = new System.Text.StringBuilder();
-            process.ErrorDataReceived += delegate(object sender, DataReceivedEventArgs e) { errors.AppendLine(e.Data); };
-            process.BeginErrorReadLine();
-            string line;
-            while ((line = process.StandardOutput.ReadLine()) != null)
+            string printed, errors;
+            int exitCode = CVideoConverterClass.Run("ffmpeg", arguments, tempPath, delegate(Process started) { process = started; }, delegate(string line)
             {
-                double microseconds;
-                if (!line.StartsWith("out_time_us=") || !double.TryParse(line.Substring(12), NumberStyles.Float, CultureInfo.InvariantCulture, out microseconds) || item.Info.Duration <= 0)
-                    continue;
-                double percent = Math.Min(100, microseconds / 10000 / item.Info.Duration);
-                if (ProgressChanged != null)
-                {
-                    ProgressChanged(this, new ProgressChangedEventArgs((int)percent, new ProgressState(false, percent)));
-                    ProgressChanged(this, new ProgressChangedEventArgs((int)percent, new ProgressState(true, (index * 100 + percent) / count)));
-                }
-            }
-            process.WaitForExit();
-            if (process.ExitCode != 0)
+                double percent;
+                if (!CVideoConverterClass.TryReadPercent(line, item.Info.Duration, out percent) || ProgressChanged == null)
+                    return;
+                ProgressChanged(this, new ProgressChangedEventArgs((int)percent, new ProgressState(false, percent)));
+                ProgressChanged(this, new ProgressChangedEventArgs((int)percent, new ProgressState(true, (index * 100 + percent) / count)));
+            }, out printed, out errors);
+            process = null;
+            if (exitCode != 0)
             {
                 File.Delete(output);
-                throw new IOException(errors.ToString().Trim());
+                throw new IOException(errors.Trim());
             }
-        }
-
-        private static Process Start(string program, string arguments, string workingDirectory)
-        {
-            ProcessStartInfo info = new ProcessStartInfo(program, arguments);
-            info.WorkingDirectory = workingDirectory;
-            info.UseShellExecute = false;
-            info.CreateNoWindow = true;
-            info.RedirectStandardOutput = true;
-            info.RedirectStandardError = true;
-            return Process.Start(info);
         }
 
         /// <summary>
@@ -238,15 +217,10 @@ namespace AlnoZa.AVConverter
         /// </summary>
         private static string Run(string program, string arguments)
         {
-            using (Process process = Start(program, arguments, ""))
-            {
-                string output = process.StandardOutput.ReadToEnd();
-                string errors = process.StandardError.ReadToEnd();
-                process.WaitForExit();
-                if (process.ExitCode != 0)
-                    throw new IOException(program + ": " + errors.Trim());
-                return output;
-            }
+            string output, errors;
+            if (CVideoConverterClass.Run(program, arguments, null, null, null, out output, out errors) != 0)
+                throw new IOException(program + ": " + errors.Trim());
+            return output;
         }
     }
 }

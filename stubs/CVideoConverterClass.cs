@@ -21,9 +21,9 @@ namespace AlnoZa.VideoFileToIPOD
 
         public void Open(string file)
         {
-            string output;
+            string output, errors;
             double duration;
-            Run("ffprobe", "-v error -show_entries format=duration -of default=noprint_wrappers=1:nokey=1 " + Quote(file), null, out output);
+            Run("ffprobe", "-v error -show_entries format=duration -of default=noprint_wrappers=1:nokey=1 " + Quote(file), null, null, null, out output, out errors);
             Duration = double.TryParse(output.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out duration) ? duration : 0;
         }
 
@@ -57,14 +57,14 @@ namespace AlnoZa.VideoFileToIPOD
                 args.Append(" -c:a aac -f ipod");
             args.Append(" " + Quote(outputFile));
             stopped = false;
-            string errors;
-            int exitCode = Run("ffmpeg", args.ToString(), delegate (string line)
+            string output, errors;
+            int exitCode = Run("ffmpeg", args.ToString(), null, delegate (Process process) { running = process; }, delegate (string line)
             {
-                double microseconds;
-                if (line.StartsWith("out_time_us=") && duration > 0 && onProgress != null
-                    && double.TryParse(line.Substring(12), NumberStyles.Float, CultureInfo.InvariantCulture, out microseconds))
-                    onProgress(Math.Min(100, microseconds / 10000 / duration));
-            }, out errors);
+                double percent;
+                if (onProgress != null && TryReadPercent(line, duration, out percent))
+                    onProgress(percent);
+            }, out output, out errors);
+            running = null;
             if (stopped)
                 return "Stopped";
             return exitCode == 0 ? null : (errors.Trim().Length != 0 ? errors.Trim() : "ffmpeg exit code " + exitCode);
@@ -76,15 +76,7 @@ namespace AlnoZa.VideoFileToIPOD
         public void Stop()
         {
             stopped = true;
-            Process process = running;
-            try
-            {
-                if (process != null && !process.HasExited)
-                    process.Kill();
-            }
-            catch (InvalidOperationException)
-            {
-            }
+            Kill(running);
         }
 
         /// <summary>
@@ -108,36 +100,70 @@ namespace AlnoZa.VideoFileToIPOD
         }
 
         /// <summary>
-        /// Runs a tool, handing each line of its output to onLine; gives back the exit code and
-        /// the output (or, with onLine, the error output).
+        /// Reads the percent done from a line of ffmpeg's -progress output, for a file of duration
+        /// seconds; false for other lines.
         /// </summary>
-        internal int Run(string tool, string arguments, Action<string> onLine, out string text)
+        internal static bool TryReadPercent(string line, double duration, out double percent)
+        {
+            double microseconds;
+            percent = 0;
+            if (!line.StartsWith("out_time_us=") || duration <= 0
+                || !double.TryParse(line.Substring(12), NumberStyles.Float, CultureInfo.InvariantCulture, out microseconds))
+                return false;
+            percent = Math.Min(100, microseconds / 10000 / duration);
+            return true;
+        }
+
+        /// <summary>
+        /// Ends process if it is still running.
+        /// </summary>
+        internal static void Kill(Process process)
+        {
+            try
+            {
+                if (process != null && !process.HasExited)
+                    process.Kill();
+            }
+            catch (InvalidOperationException)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Runs a tool (in workingDirectory where one is given), handing the started process to
+        /// started and each line of its output to onLine; gives back the exit code, the output and
+        /// the error output.
+        /// </summary>
+        internal static int Run(string tool, string arguments, string workingDirectory, Action<Process> started, Action<string> onLine, out string output, out string errors)
         {
             ProcessStartInfo info = new ProcessStartInfo(tool, arguments);
+            if (workingDirectory != null)
+                info.WorkingDirectory = workingDirectory;
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
             info.RedirectStandardError = true;
             info.CreateNoWindow = true;
-            StringBuilder errors = new StringBuilder();
+            StringBuilder errorText = new StringBuilder();
             using (Process process = new Process())
             {
                 process.StartInfo = info;
-                process.ErrorDataReceived += delegate (object sender, DataReceivedEventArgs e) { if (e.Data != null) lock (errors) errors.AppendLine(e.Data); };
+                process.ErrorDataReceived += delegate (object sender, DataReceivedEventArgs e) { if (e.Data != null) lock (errorText) errorText.AppendLine(e.Data); };
                 process.Start();
-                running = process;
+                if (started != null)
+                    started(process);
                 process.BeginErrorReadLine();
-                StringBuilder output = new StringBuilder();
+                StringBuilder outputText = new StringBuilder();
                 string line;
                 while ((line = process.StandardOutput.ReadLine()) != null)
                 {
-                    output.AppendLine(line);
+                    outputText.AppendLine(line);
                     if (onLine != null)
                         onLine(line);
                 }
                 process.WaitForExit();
-                running = null;
-                lock (errors)
-                    text = onLine == null ? output.ToString() : errors.ToString();
+                output = outputText.ToString();
+                lock (errorText)
+                    errors = errorText.ToString();
                 return process.ExitCode;
             }
         }
