@@ -1,12 +1,13 @@
 using System;
 using AlnoZa.SimpleLogger;
+using AlnoZa.Utils;
 
 namespace AlnoZa.AudioTagsEditor
 {
     /// <summary>
     /// The tags of one audio file, read and written through TagLib#.
     /// </summary>
-    public class AudioTags
+    public class AudioTags : TagsInfo
     {
         private readonly Log log;
 
@@ -21,13 +22,6 @@ namespace AlnoZa.AudioTagsEditor
         }
 
         public string[] Genres { get; private set; }
-        public string Album { get; set; }
-        public string Artist { get; set; }
-        public string Comment { get; set; }
-        public string Genre { get; set; }
-        public string Title { get; set; }
-        public string Track { get; set; }
-        public string Year { get; set; }
         /// <summary>
         /// Keep the source's cover art in the converted file.
         /// </summary>
@@ -42,16 +36,7 @@ namespace AlnoZa.AudioTagsEditor
             try
             {
                 using (TagLib.File media = TagLib.File.Create(file))
-                {
-                    TagLib.Tag tag = media.Tag;
-                    Album = tag.Album ?? "";
-                    Artist = tag.FirstPerformer ?? "";
-                    Comment = tag.Comment ?? "";
-                    Genre = tag.FirstGenre ?? "";
-                    Title = tag.Title ?? "";
-                    Track = tag.Track == 0 ? "" : tag.Track.ToString();
-                    Year = tag.Year == 0 ? "" : tag.Year.ToString();
-                }
+                    ReadFrom(media.Tag);
             }
             catch (Exception ex)
             {
@@ -67,15 +52,7 @@ namespace AlnoZa.AudioTagsEditor
         {
             using (TagLib.File media = TagLib.File.Create(file))
             {
-                TagLib.Tag tag = media.Tag;
-                tag.Album = Album;
-                tag.Performers = string.IsNullOrEmpty(Artist) ? new string[0] : new string[] { Artist };
-                tag.Comment = Comment;
-                tag.Genres = string.IsNullOrEmpty(Genre) ? new string[0] : new string[] { Genre };
-                tag.Title = Title;
-                uint number;
-                tag.Track = uint.TryParse(Track, out number) ? number : 0;
-                tag.Year = uint.TryParse(Year, out number) ? number : 0;
+                WriteTo(media.Tag);
                 media.Save();
             }
         }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using System.Windows.Forms;
 using AlnoZa.AppFxApi;
 
@@ -21,12 +20,10 @@ namespace AlnoZa.DialogForms
         {
             foreach (string key in Keys)
             {
-                // The keys are the names of ConversionInfo's tag properties.
-                PropertyInfo tag = typeof(ConversionInfo).GetProperty(key);
                 string value = null;
                 foreach (ConversionItem item in items)
                 {
-                    string itemValue = (string)tag.GetValue(item.Info) ?? "";
+                    string itemValue = Get(item.Info, key) ?? "";
                     value = value == null || value == itemValue ? itemValue : "";
                 }
                 shown[key] = fields[key].Text = value ?? "";
@@ -36,7 +33,7 @@ namespace AlnoZa.DialogForms
             foreach (string key in Keys)
                 if (fields[key].Text != shown[key])
                     foreach (ConversionItem item in items)
-                        typeof(ConversionInfo).GetProperty(key).SetValue(item.Info, fields[key].Text);
+                        Set(item.Info, key, fields[key].Text);
             return true;
         }
     }

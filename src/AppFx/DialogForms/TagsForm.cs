@@ -112,7 +112,7 @@ namespace AlnoZa.DialogForms
             }
         }
 
-        private static string Get(AudioTags tags, string key)
+        private static string Get(TagsInfo tags, string key)
         {
             switch (key)
             {
@@ -126,7 +126,7 @@ namespace AlnoZa.DialogForms
             }
         }
 
-        private static void Set(AudioTags tags, string key, string value)
+        private static void Set(TagsInfo tags, string key, string value)
         {
             switch (key)
             {

@@ -13,6 +13,35 @@ namespace AlnoZa.Utils
         public string Title { get; set; }
         public string Track { get; set; }
         public string Year { get; set; }
+
+        /// <summary>
+        /// Takes the tags that TagLib# read from a file; a tag the file lacks gives "".
+        /// </summary>
+        public void ReadFrom(TagLib.Tag tag)
+        {
+            Album = tag.Album ?? "";
+            Artist = tag.FirstPerformer ?? "";
+            Comment = tag.Comment ?? "";
+            Genre = tag.FirstGenre ?? "";
+            Title = tag.Title ?? "";
+            Track = tag.Track == 0 ? "" : tag.Track.ToString();
+            Year = tag.Year == 0 ? "" : tag.Year.ToString();
+        }
+
+        /// <summary>
+        /// Puts these tags into the TagLib# tag of a file.
+        /// </summary>
+        public void WriteTo(TagLib.Tag tag)
+        {
+            tag.Album = Album;
+            tag.Performers = string.IsNullOrEmpty(Artist) ? new string[0] : new string[] { Artist };
+            tag.Comment = Comment;
+            tag.Genres = string.IsNullOrEmpty(Genre) ? new string[0] : new string[] { Genre };
+            tag.Title = Title;
+            uint number;
+            tag.Track = uint.TryParse(Track, out number) ? number : 0;
+            tag.Year = uint.TryParse(Year, out number) ? number : 0;
+        }
     }
 
     public interface IMediaTagsReader
@@ -61,15 +90,8 @@ namespace AlnoZa.Utils
         {
             using (TagLib.File media = TagLib.File.Create(fileName))
             {
-                TagLib.Tag tag = media.Tag;
                 TagsInfo info = new TagsInfo();
-                info.Album = tag.Album;
-                info.Artist = tag.FirstPerformer;
-                info.Comment = tag.Comment;
-                info.Genre = tag.FirstGenre;
-                info.Title = tag.Title;
-                info.Track = tag.Track == 0 ? "" : tag.Track.ToString();
-                info.Year = tag.Year == 0 ? "" : tag.Year.ToString();
+                info.ReadFrom(media.Tag);
                 return info;
             }
         }
@@ -86,17 +108,9 @@ namespace AlnoZa.Utils
             File.Copy(fileName, copy, true);
             using (TagLib.File media = TagLib.File.Create(copy))
             {
-                TagLib.Tag tag = media.Tag;
-                tag.Album = info.Album;
-                tag.Performers = string.IsNullOrEmpty(info.Artist) ? new string[0] : new string[] { info.Artist };
-                tag.Comment = info.Comment;
-                tag.Genres = string.IsNullOrEmpty(info.Genre) ? new string[0] : new string[] { info.Genre };
-                tag.Title = info.Title;
-                uint number;
-                tag.Track = uint.TryParse(info.Track, out number) ? number : 0;
-                tag.Year = uint.TryParse(info.Year, out number) ? number : 0;
+                info.WriteTo(media.Tag);
                 if (writeArtwork && File.Exists(info.ArtworkFileName))
-                    tag.Pictures = new TagLib.IPicture[] { new TagLib.Picture(info.ArtworkFileName) };
+                    media.Tag.Pictures = new TagLib.IPicture[] { new TagLib.Picture(info.ArtworkFileName) };
                 media.Save();
             }
             File.Copy(copy, fileName, true);
