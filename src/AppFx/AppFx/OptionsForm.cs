@@ -13,7 +13,6 @@ namespace AlnoZa.AppFx
     public class OptionsForm : LocalizableForm
     {
         public static string ITunesInstalled_PN = "ITunesInstalled";
-        private static readonly string[] Cultures = { "en-US", "de-DE", "es-ES", "fr-FR", "it-IT", "ru-RU" };
         private readonly ComboBox comboBoxLanguage = new ComboBox();
         private readonly ComboBox comboBoxTheme = new ComboBox();
         private readonly CheckBox checkBoxShutDown = new CheckBox();
@@ -30,7 +29,7 @@ namespace AlnoZa.AppFx
             MakeDialog(this, "Options", 340, 200, Apply);
             AddRow("Language:", comboBoxLanguage, 10);
             comboBoxLanguage.DropDownStyle = ComboBoxStyle.DropDownList;
-            comboBoxLanguage.Items.AddRange(Cultures);
+            comboBoxLanguage.Items.AddRange(FormOptions.Cultures);
             AddRow("Theme:", comboBoxTheme, 40);
             comboBoxTheme.DropDownStyle = ComboBoxStyle.DropDownList;
             checkBoxShutDown.Text = "Shut down the computer when done";

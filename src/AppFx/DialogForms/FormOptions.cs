@@ -17,7 +17,7 @@ namespace AlnoZa.DialogForms
 
         public event CurrentCultureChangedHandler CultureChanged;
 
-        private static readonly string[] Cultures = { "en-US", "de-DE", "es-ES", "fr-FR", "it-IT", "ru-RU" };
+        internal static readonly string[] Cultures = { "en-US", "de-DE", "es-ES", "fr-FR", "it-IT", "ru-RU" };
         private readonly Regedit registry;
         private readonly ComboBox comboBoxLanguage = new ComboBox();
         private readonly CheckBox checkBoxShutDown = new CheckBox();
@@ -28,18 +28,14 @@ namespace AlnoZa.DialogForms
             registry = new Regedit(registryKey);
             Owner = owner;
             MakeDialog(this, "Options", 340, 145, Apply);
-            Label labelLanguage = new Label();
-            labelLanguage.Text = "Language:";
-            labelLanguage.SetBounds(10, 14, 90, 20);
+            AddRow("Language:", comboBoxLanguage, 10);
             comboBoxLanguage.DropDownStyle = ComboBoxStyle.DropDownList;
-            comboBoxLanguage.SetBounds(100, 10, 225, 24);
-            foreach (string culture in Cultures)
-                comboBoxLanguage.Items.Add(culture);
+            comboBoxLanguage.Items.AddRange(Cultures);
             checkBoxShutDown.Text = "Shut down the computer when done";
             checkBoxShutDown.SetBounds(10, 45, 315, 24);
             checkBoxSaveTempFiles.Text = "Keep the source files after converting";
             checkBoxSaveTempFiles.SetBounds(10, 75, 315, 24);
-            Controls.AddRange(new Control[] { labelLanguage, comboBoxLanguage, checkBoxShutDown, checkBoxSaveTempFiles });
+            Controls.AddRange(new Control[] { checkBoxShutDown, checkBoxSaveTempFiles });
             VisibleChanged += delegate { if (Visible) ShowSettings(); };
         }
 

@@ -55,9 +55,6 @@ namespace AlnoZa.DialogForms
             MakeDialog(this, "Tags", 360, 295, Apply);
             for (int i = 0; i < Keys.Length; i++)
             {
-                Label label = new Label();
-                label.Text = Keys[i] + ":";
-                label.SetBounds(10, 14 + i * 30, 80, 20);
                 Control field;
                 if (Keys[i] == TagKeys.genre_PN)
                 {
@@ -69,10 +66,8 @@ namespace AlnoZa.DialogForms
                 {
                     field = new TextBox();
                 }
-                field.SetBounds(90, 10 + i * 30, 255, 24);
+                AddRow(Keys[i] + ":", field, 10 + i * 30);
                 fields[Keys[i]] = field;
-                Controls.Add(label);
-                Controls.Add(field);
             }
             checkBoxKeep.Text = "Keep these tags";
             checkBoxKeep.SetBounds(10, 222, 330, 24);
