@@ -39,7 +39,7 @@ namespace AlnoZa.AppFx
         public event SystemThemeChangedHandler SystemThemeChangedEvent;
 
         /// <summary>
-        /// The program's log, the same file as the window's log.
+        /// The program's log; Init makes it the window's log too.
         /// </summary>
         public static Log Log
         {

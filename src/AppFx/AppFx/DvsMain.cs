@@ -1,5 +1,3 @@
-using System.IO;
-using System.Windows.Forms;
 using AlnoZa.SimpleLogger;
 using AlnoZa.Utils;
 
@@ -20,7 +18,7 @@ namespace AlnoZa.AppFx
         /// </summary>
         protected void Init(string registryKey)
         {
-            log = new Log(Path.GetFileNameWithoutExtension(Application.ExecutablePath));
+            log = Log;
             registry = new Regedit(registryKey);
             locMgr = new LocalizationManager(registryKey);
             locMgr.Add(this);
