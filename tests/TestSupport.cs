@@ -114,6 +114,14 @@ namespace Tests
             return output;
         }
 
+        /// <summary>
+        /// What ffprobe tells of the entries of file, one "name=value" a line.
+        /// </summary>
+        public static string Probe(string file, string entries)
+        {
+            return Run("ffprobe", "-v error -show_entries " + entries + " -of default=noprint_wrappers=1 \"" + file + "\"");
+        }
+
         public static string Run(string tool, string arguments)
         {
             ProcessStartInfo info = new ProcessStartInfo(tool, arguments);

@@ -50,11 +50,6 @@ namespace Tests.FreeAudioConverterTests
                 Application.DoEvents();
         }
 
-        private static string Probe(string file, string entries)
-        {
-            return Run("ffprobe", "-v error -show_entries " + entries + " -of default=noprint_wrappers=1 \"" + file + "\"");
-        }
-
         [Fact]
         public void ConvertsTheListWithPresetNamesAndTags()
         {

@@ -75,7 +75,7 @@ namespace Tests.FreeVideoToAppTests
 
         private static string Probe(string file)
         {
-            return Run("ffprobe", "-v error -show_entries stream=codec_name,width,height:format_tags=title -of default=noprint_wrappers=1 \"" + file + "\"");
+            return TestSupport.Probe(file, "stream=codec_name,width,height:format_tags=title");
         }
 
         private string Video(string name)
