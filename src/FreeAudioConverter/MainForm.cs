@@ -394,7 +394,7 @@ namespace FreeAudioConverter
             // 
             this.menuItemEditTags.Name = "menuItemEditTags";
             resources.ApplyResources(this.menuItemEditTags, "menuItemEditTags");
-            this.menuItemEditTags.Click += new System.EventHandler(this.MenuItemEditTags_Click);
+            this.menuItemEditTags.Click += new System.EventHandler(this.ButtonTags_Click);
             // 
             // toolStripSeparator3
             // 
@@ -1659,6 +1659,7 @@ namespace FreeAudioConverter
                 foreach (string fileName in lines)
                 {
                     AudioTags tags = new AudioTags(genres);
+                    tags.Open(fileName);
                     // Registry tag defaults are applied only when more than two rows are selected
                     // at load time.
                     if (listViewFiles.SelectedItems.Count > 2)

@@ -66,12 +66,16 @@ namespace Tests.FreeAudioConverterTests
         }
 
         [Fact]
-        public void MenuEditTagsGivesEachFileItsOwnTags()
+        public void MenuEditTagsChangesTheSelectedFiles()
         {
             AddAndSelect(Tone(folder, "a.mp3", 1, "First"), Tone(folder, "b.mp3", 1, "Second"));
-            WhenDialogOpens(dialog => Click(dialog, "OK"));
-            Call(form, "MenuItemEditTags_Click", null, EventArgs.Empty);
-            Assert.Equal(new[] { "First", "Second" }, Files.Select(f => f.tags.Title));
+            WhenDialogOpens(dialog =>
+            {
+                Tag(dialog, "Album").Text = "X";
+                Click(dialog, "OK");
+            });
+            Field<ToolStripMenuItem>(form, "menuItemEditTags").PerformClick();
+            Assert.Equal(new[] { "First|X", "Second|X" }, Files.Select(f => f.tags.Title + "|" + f.tags.Album));
         }
 
         [Fact]

@@ -108,7 +108,7 @@ namespace Tests.FreeAudioConverterTests
         [Fact]
         public void SavedListLoadsBackIntoAnEmptyList()
         {
-            string a = Tone(folder, "a.wav", 1), b = Tone(folder, "b.wav", 2);
+            string a = Tone(folder, "a.mp3", 1, "Alpha"), b = Tone(folder, "b.wav", 2);
             string list = Path.Combine(folder, "list.m3u");
             Drop("ListViewFiles_DragDrop", a, b);
             AnswerFileDialog(list);
@@ -118,6 +118,7 @@ namespace Tests.FreeAudioConverterTests
             AnswerFileDialog(list);
             Call(form, "MenuItemLoadList_Click", null, EventArgs.Empty);
             Assert.Equal(new[] { a + "|00:00:01", b + "|00:00:02" }, Rows());
+            Assert.Equal("Alpha|Band", Files[0].tags.Title + "|" + Files[0].tags.Artist);
         }
 
         [Fact]
