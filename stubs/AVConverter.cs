@@ -59,7 +59,15 @@ namespace AlnoZa.AVConverter
 
         public void Open(string fileName)
         {
-            string output = Run("ffprobe", "-v error -show_entries format=duration:stream=index,codec_type,r_frame_rate:stream_tags=language,title -of flat \"" + fileName + "\"");
+            string output;
+            try
+            {
+                output = Run("ffprobe", "-v error -show_entries format=duration:stream=index,codec_type,r_frame_rate:stream_tags=language,title -of flat \"" + fileName + "\"");
+            }
+            catch (IOException e)
+            {
+                throw new FileAdditionException(e.Message, FileAdditionException.ErrorTypeEnum.CannotOpen);
+            }
             probe = new Dictionary<string, string>();
             foreach (string line in output.Split('\n'))
             {

@@ -227,7 +227,6 @@ namespace FreeVideoToApp
 
 		private void UpdateAudioControls()
 		{
-			menuItem1.Enabled = GSlBZdBWoA != -1;
 			menuItem1.Text = r.IsOpen ? Resources.MENU_STOP : GetPlayMenuText();
 		}
 

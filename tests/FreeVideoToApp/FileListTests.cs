@@ -153,7 +153,7 @@ namespace Tests.FreeVideoToAppTests
         }
 
         [Fact]
-        public void LoadedListReplacesTheSavedOne()
+        public void LoadedListReplacesTheSavedOneAndNamesFilesNotOpened()
         {
             string a = Tone(folder, "a.mp3", 1), b = Tone(folder, "b.mp3", 2), list = Path.Combine(folder, "list.txt");
             Add(b, a);
@@ -162,9 +162,15 @@ namespace Tests.FreeVideoToAppTests
             Assert.Equal(new[] { b, a }, File.ReadAllLines(list));
             On("OnBtnClear");
             Add(Tone(folder, "c.mp3", 3));
+            string junk = Path.Combine(folder, "junk.mp4");
+            File.WriteAllText(junk, "not a video");
+            File.WriteAllLines(list, new[] { b, Path.Combine(folder, "gone.mp4"), junk, a });
             AnswerFileDialog(list);
+            Field<OpenFileDialog>(form, "openFileDialog2").FileOk += delegate { AnswerMessage(); };
             On("OnLoadFormatsClick");
             Assert.Equal(new[] { "b.mp3|00:00:02", "a.mp3|00:00:01" }, Rows());
+            Assert.Contains("gone.mp4", message);
+            Assert.Contains("junk.mp4", message);
         }
 
         [Fact]
@@ -212,6 +218,11 @@ namespace Tests.FreeVideoToAppTests
             Assert.Equal("Open", play.Text);
             tracks.DropDownItems[1].PerformClick();
             Assert.Equal(1, ((ConversionItem)List.Items[0].Tag).Info.SelectedAudioTrackIds[0]);
+            On("OnBtnClear");
+            Add(a);
+            Select(0);
+            Call(form, "OnContextMenuOpening", null, new CancelEventArgs());
+            Assert.True(play.Enabled);
         }
     }
 }

@@ -22,7 +22,6 @@ namespace AlnoZa.AppFx
         private PropsProvider provider;
 
         protected string appRegKey;
-        protected string appAsmName = Path.GetFileNameWithoutExtension(Application.ExecutablePath);
         protected string versionStr = Application.ProductVersion;
         /// <summary>
         /// The names of the themes that can be chosen, separated by commas; none ship with the programs.
