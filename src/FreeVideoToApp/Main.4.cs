@@ -365,15 +365,21 @@ namespace FreeVideoToApp
 			StreamWriter sw = new StreamWriter(saveFileDialog.FileName);
 			StringBuilder sb = new StringBuilder();
 			int count = fileListView.Items.Count;
-			for (int i = 0; i < count; i++)
+			try
 			{
-				// Each row's input path is written as one line, in list order. The load handler
-				// reads this format back.
-				sb.Append(((ConversionItem) fileListView.Items[i].Tag).InFileName);
-				sw.WriteLine(sb.ToString());
-				sb.Length = 0;
+				for (int i = 0; i < count; i++)
+				{
+					// Each row's input path is written as one line, in list order. The load handler
+					// reads this format back.
+					sb.Append(((ConversionItem) fileListView.Items[i].Tag).InFileName);
+					sw.WriteLine(sb.ToString());
+					sb.Length = 0;
+				}
 			}
-			sw.Close();
+			finally
+			{
+				sw.Close();
+			}
 		}
 
 		private void OnLoadFormatsClick(object sender, EventArgs e)
@@ -414,6 +420,10 @@ namespace FreeVideoToApp
 							Log.Error("OpenClick: FileAdditionException in the openFileDialog_FileOk(): " + fae.Message);
 						}
 					}
+				}
+				catch(Exception)
+				{
+					sb.AppendFormat("\r\n\t{0}", Path.GetFileName(fileName));
 				}
 
 				fileName = sr.ReadLine();

@@ -116,7 +116,8 @@ namespace FreeVideoToApp
 
         private void listView_DragDrop(object sender, DragEventArgs e)
         {
-            string[] filePaths = (string[]) e.Data.GetData(DataFormats.FileDrop);
+            // Data other than files (such as dropped text) gives no paths.
+            string[] filePaths = (string[]) e.Data.GetData(DataFormats.FileDrop) ?? new string[0];
             System.Collections.Generic.List<string> fileNames = new System.Collections.Generic.List<string>();
             foreach (string filePath in filePaths)
             {

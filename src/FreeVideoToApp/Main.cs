@@ -210,19 +210,21 @@ namespace FreeVideoToApp
 
         private AlnoZa.PresetEditor.IPresetEditor GetPresetEditor()
         {
-            // Looked up again on every call, and each call subscribes the theme handler and
-            // registers the editor again.
-            WIdBvHfN5E = propman.GetCodeObject(DvsMain.PresetEditor_PN) as IPresetEditor;
-
-            if (null != WIdBvHfN5E)
+            // Made once: the theme handler is subscribed and the editor registered only then.
+            if (null == WIdBvHfN5E)
             {
-                SystemThemeChangedEvent += (WIdBvHfN5E as ILocalizable).OnSystemThemeChanged;
-                locMgr.Add(WIdBvHfN5E as ILocalizable);
-                SetPresetEditorIcon(WIdBvHfN5E, GetFormIcon(this));
-            }
+                WIdBvHfN5E = propman.GetCodeObject(DvsMain.PresetEditor_PN) as IPresetEditor;
 
-            xgpB2I5uqr = new PropsProvider(new RegistryPropsReader(appRegKey));
-            DsFBlY223w = new ToolTip(this.components);
+                if (null != WIdBvHfN5E)
+                {
+                    SystemThemeChangedEvent += (WIdBvHfN5E as ILocalizable).OnSystemThemeChanged;
+                    locMgr.Add(WIdBvHfN5E as ILocalizable);
+                    SetPresetEditorIcon(WIdBvHfN5E, GetFormIcon(this));
+                }
+
+                xgpB2I5uqr = new PropsProvider(new RegistryPropsReader(appRegKey));
+                DsFBlY223w = new ToolTip(this.components);
+            }
 
             return WIdBvHfN5E;
         }

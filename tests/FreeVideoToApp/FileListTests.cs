@@ -110,6 +110,7 @@ namespace Tests.FreeVideoToAppTests
             AnswerMessage();
             DataObject data = new DataObject(DataFormats.FileDrop, new[] { a, folder, text, a });
             Call(form, "listView_DragDrop", null, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+            Call(form, "listView_DragDrop", null, new DragEventArgs(new DataObject(DataFormats.Text, a), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
             Assert.Equal(new[] { "a.mp3|00:00:01" }, Rows());
             Assert.Contains("a.mp3: File exists in the list.", message);
         }

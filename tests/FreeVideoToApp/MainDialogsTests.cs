@@ -41,6 +41,9 @@ namespace Tests.FreeVideoToAppTests
                     Assert.Equal(presets.Items.Count - 1, presets.SelectedIndex);
                     Assert.Equal("Small phone", ((Preset)Call(form, "GetSelectedPreset")).Name);
                     Assert.Contains("Small phone", new PresetCollection(PresetsFile).Presets.Select(p => p.Name));
+                    WhenDialogOpens(dialog => Click(dialog, "Cancel"));
+                    Call(form, "buttonEditPreset_Click", null, EventArgs.Empty);
+                    Assert.Single(Field<Delegate>(form, "SystemThemeChangedEvent").GetInvocationList(), d => d.Target is AlnoZa.PresetEditor.PresetEditorForm);
                 }
             });
         }
