@@ -1032,7 +1032,7 @@ namespace FreeAudioConverter
             {
                 OpenFileDialog dialog = new OpenFileDialog();
                 string lastFolder = registry.GetValue("InputFile", Path.GetTempPath());
-                dialog.InitialDirectory = Path.Combine(lastFolder, "");
+                dialog.InitialDirectory = Path.GetDirectoryName(lastFolder);
                 dialog.Multiselect = true;
                 dialog.RestoreDirectory = true;
                 dialog.Filter = "Audio Files|*.mp3;*.wav;*.flac;*.aac;*.m4a;*.wma;*.ogg;*.m4r|All Files (*.*)|*.*";
@@ -1079,6 +1079,7 @@ namespace FreeAudioConverter
             }
             catch (Exception ex)
             {
+                this.Cursor = Cursors.Default;
                 MessageBox.Show("Error adding files: " + ex.Message);
             }
         }
@@ -1294,7 +1295,7 @@ namespace FreeAudioConverter
                 else
                 {
                     // A missing output folder is stored and then created. A failure to create it
-                    // propagates to the IOException handler below.
+                    // (an empty or mistyped name, no rights) propagates to the handler below.
                     try
                     {
                         outputFolder = textBoxOutput.Text;
@@ -1357,7 +1358,7 @@ namespace FreeAudioConverter
                 this.Text = GetCaption();
                 optionsChanged = true;
             }
-            catch (IOException ex)
+            catch (Exception ex)
             {
                 // Clears the two most recent progress lines before showing the error line in their
                 // place.
@@ -1463,7 +1464,7 @@ namespace FreeAudioConverter
             {
                 OpenFileDialog dialog = new OpenFileDialog();
                 string lastFolder = registry.GetValue("InputFile", Path.GetTempPath());
-                dialog.InitialDirectory = Path.Combine(lastFolder, "");
+                dialog.InitialDirectory = Path.GetDirectoryName(lastFolder);
                 dialog.Multiselect = true;
                 dialog.RestoreDirectory = true;
                 dialog.Filter = "Audio Files|*.mp3;*.wav;*.flac;*.aac;*.m4a;*.wma;*.ogg;*.m4r|All Files (*.*)|*.*";
@@ -1507,6 +1508,7 @@ namespace FreeAudioConverter
             }
             catch (Exception ex)
             {
+                this.Cursor = Cursors.Default;
                 MessageBox.Show("Error adding files: " + ex.Message);
             }
         }
@@ -1714,10 +1716,12 @@ namespace FreeAudioConverter
             {
                 foreach (ListViewItem item in listViewFiles.SelectedItems)
                 {
-                    // EditTags runs once for each selected row, so the dialog opens that many
-                    // times.
+                    // EditTags edits all selected rows, so it runs once.
                     if (item.Selected)
+                    {
                         EditTags();
+                        break;
+                    }
                 }
             }
         }

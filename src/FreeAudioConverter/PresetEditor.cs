@@ -277,7 +277,7 @@ namespace FreeAudioConverter
         {
             String presetName = presetNameForm.getPresetName();
 
-            userPreset.Name = presetNameText;
+            userPreset.Name = presetName;
 
             string channelsItem = channelsComboBox.SelectedItem.ToString();
             if (channelsItem == ProfileText6)
@@ -294,9 +294,10 @@ namespace FreeAudioConverter
             }
             string[] parts = Regex.Split(bitrateComboBox.SelectedItem.ToString(), ProfileText10, RegexOptions.IgnoreCase);
             // The text before the separator must be a whole number, e.g. "128" from "128kbps".
-            // Otherwise int.Parse throws.
-            userPreset.AudioBitrate = int.Parse(parts[0]);
+            // Otherwise int.Parse throws. Presets keep the bitrate in bits per second.
+            userPreset.AudioBitrate = int.Parse(parts[0]) * 1000;
             userPreset.AudioFormat = audioFormat;
+            userPreset.AudioSampleRate = new int[] { 8000, 11025, 22050, 44100, 48000 }[sampleRateComboBox.SelectedIndex];
             
             int cbpos = presetComboBox.SelectedIndex;
 
@@ -313,12 +314,11 @@ namespace FreeAudioConverter
                 string  outputPath = Path.Combine(FileUtils.ProfilesFolder, (presetName + ProfileText13));
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
-                // The new entry is added to the document read from defaultPresetsPath, and the
-                // result is written to presetsPath.
-                doc.Load(defaultPresetsPath);
+                // The new entry is added to the presets already saved in presetsPath.
+                doc.Load(presetsPath);
                 XmlDocumentFragment newItem = doc.CreateDocumentFragment();
                 string fileContent = ProfileText3 + ProfileText4 +
-                    ProfileText5 + presetName + ProfileText5 +  //name
+                    ProfileText5 + System.Security.SecurityElement.Escape(presetName) + ProfileText5 +  //name
                     ProfileText6 + ProfileText7 +
                     ProfileText8
                         + userPreset.AudioFormat.ToString()
@@ -420,9 +420,10 @@ namespace FreeAudioConverter
                     // file on disk.
                     this.profilesDocument.Save(this.presetsPath);
                     this.presetComboBox.Items.Remove(this.presetComboBox.SelectedItem);
-                    // After removing an item, the first preset is selected, which raises the
+                    // After removing an item, the first preset left is selected, which raises the
                     // SelectedIndexChanged handler.
-                    this.presetComboBox.SelectedIndex = 0;
+                    if (this.presetComboBox.Items.Count > 0)
+                        this.presetComboBox.SelectedIndex = 0;
                 }
                 else
                 {

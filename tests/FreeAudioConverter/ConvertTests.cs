@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using AlnoZa.AppFx;
 using AlnoZa.AppFxApi;
 using AlnoZa.DialogForms;
+using AlnoZa.Resources;
 using AlnoZa.Utils;
 using FreeAudioConverter;
 using Xunit;
@@ -83,6 +84,10 @@ namespace Tests.FreeAudioConverterTests
             Assert.True(File.Exists(Path.Combine(output, "good.mp3")));
             Assert.Equal("1 of 2 file(s) were not converted", Lines().Last());
             Assert.Contains(Functions.FinishSound.Stopped.ToString(), Functions.Requests.Last());
+            Field<TextBox>(form, "textBoxOutput").Text = "";
+            WhenDialogOpens(box => Click(box, "OK"));
+            Call(form, "ButtonConvert_Click", null, EventArgs.Empty);
+            Assert.Equal(CommonData.ConversionError + ". " + CommonData.ProcessStopped, Lines().Last());
         }
     
         [Fact]

@@ -157,6 +157,28 @@ namespace Tests.FreeAudioConverterTests
             WhenDialogOpens(dialog => { Call(dialog, "restoreButton_Click", null, EventArgs.Empty); Click(dialog, "Cancel"); });
             Call(form, "ButtonEditPresets_Click", null, EventArgs.Empty);
             Assert.Equal(before, Preset.LoadPresets(presets).Select(p => p.Name));
+            Exception deleteError = null;
+            WhenDialogOpens(dialog =>
+            {
+                try
+                {
+                    for (int n = before.Length; n > 0; n--)
+                    {
+                        WhenDialogOpens(confirm => Click(confirm, "OK"));
+                        Call(dialog, "deleteButton_Click", null, EventArgs.Empty);
+                    }
+                }
+                catch (Exception x)
+                {
+                    deleteError = x;
+                }
+                Click(dialog, "Cancel");
+            });
+            Call(form, "ButtonEditPresets_Click", null, EventArgs.Empty);
+            int left = Preset.LoadPresets(presets).Count;
+            File.Copy(Field<string>(form, "patternFile"), presets, true);
+            Assert.Null(deleteError);
+            Assert.Equal(0, left);
         }
     }
 }
