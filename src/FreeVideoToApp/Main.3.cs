@@ -34,7 +34,7 @@ namespace FreeVideoToApp
 			Text = GetAppTitleWithVersion();
 			if (this.U7eBh1OXgs.Initialized)
 			{
-				this.U7eBh1OXgs.AdjustFormatCombo(m.Categories.Count == 1 && m.Categories[0] == s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(2560));
+				this.U7eBh1OXgs.AdjustFormatCombo(m.Categories.Count == 1 && m.Categories[0] == HiddenStrings.StringTable.Lookup(2560));
 			}
 			GetProgressForm().SetCaptionBase(Res.GetString("uiProgressDlgTitleConverting"), true);
 			// The handler is detached while UpdateLists runs and attached again afterwards, so the
@@ -49,7 +49,7 @@ namespace FreeVideoToApp
 			}
 			if (Log.IsTraceEnabled)
 			{
-				Log.Trace(s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(2566));
+				Log.Trace(HiddenStrings.StringTable.Lookup(2566));
 			}
 			n.DoAction(Defs.ACT.OnCultureChanged, this, hasShown, null);
 			// Running this only with items present refreshes text tied to the list after a culture
@@ -104,7 +104,7 @@ namespace FreeVideoToApp
 			// off.
 			useItunesPlaylistCreation &= flag;
 			useItunesPlaylistCreation &= isMp3
-				|| GetSelectedPreset().Extension.ToLower() == s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(2666);
+				|| GetSelectedPreset().Extension.ToLower() == HiddenStrings.StringTable.Lookup(2666);
 
 			sEbB8w9JXt = GetProgressForm();
 			sEbB8w9JXt.SetProgress(1);
@@ -248,7 +248,7 @@ namespace FreeVideoToApp
 			{
 				if (Log.IsErrorEnabled)
 				{
-					Log.Error(string.Concat(s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(2814), ex.Message));
+					Log.Error(string.Concat(HiddenStrings.StringTable.Lookup(2814), ex.Message));
 				}
 			}
 
@@ -257,7 +257,7 @@ namespace FreeVideoToApp
 			// Duration threw.
 			if (num2 == -1d)
 			{
-				text = s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(2914);
+				text = HiddenStrings.StringTable.Lookup(2914);
 			}
 			else
 			{

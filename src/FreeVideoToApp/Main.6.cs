@@ -22,14 +22,14 @@ namespace FreeVideoToApp
 		private void OnOptionsClick(object sender, EventArgs e)
 		{
 			if (Log.IsDebugEnabled)
-				Log.Debug(s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(4188));
+				Log.Debug(HiddenStrings.StringTable.Lookup(4188));
 
 			string playlistEnabled = propman[iTunesPlaylistEnabled_PN];
 			// iTunes detection runs only when the playlist option is set and differs from both
 			// given values; otherwise the dialog is told iTunes is absent.
 			if (!IsNullOrEmpty(playlistEnabled)
-				&& playlistEnabled != s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(4236)
-				&& playlistEnabled != s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(4250))
+				&& playlistEnabled != HiddenStrings.StringTable.Lookup(4236)
+				&& playlistEnabled != HiddenStrings.StringTable.Lookup(4250))
 				qteBHjcJxq.Set(OptionsForm.ITunesInstalled_PN, IsItunesAllowed());
 			else
 				qteBHjcJxq.Set(OptionsForm.ITunesInstalled_PN, false);
@@ -42,7 +42,7 @@ namespace FreeVideoToApp
 			GetOptionsForm();
 
 			if (Log.IsTraceEnabled)
-				Log.Trace(s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(4256));
+				Log.Trace(HiddenStrings.StringTable.Lookup(4256));
 
 			// BeforeConfigurationChanged and ConfigurationChanged bracket the dialog and both fire
 			// even when it is cancelled.
@@ -53,12 +53,12 @@ namespace FreeVideoToApp
 				((IPropsSaveToHelper) qteBHjcJxq).SaveTo(new RegistryPropsWriter(appRegKey));
 
 			if (Log.IsTraceEnabled)
-				Log.Trace(s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(4346));
+				Log.Trace(HiddenStrings.StringTable.Lookup(4346));
 
 			n.DoAction(Defs.ACT.ConfigurationChanged, this, GetProvider(), null);
 
 			if (Log.IsDebugEnabled)
-				Log.Debug(s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(4424));
+				Log.Debug(HiddenStrings.StringTable.Lookup(4424));
 		}
 
 		private void OnOptionsCultureChanged(string culture)
@@ -176,7 +176,7 @@ namespace FreeVideoToApp
 			// The locale segment is added to the page address only when a locale id was found, so
 			// the default page is used for unknown cultures.
 			if (!IsNullOrEmpty(lang))
-				AppendFormatOne(sb, s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(4474), lang);
+				AppendFormatOne(sb, HiddenStrings.StringTable.Lookup(4474), lang);
 			AppendText(sb, Programs.GetProgramPageUrlSubstring(Programs.ID.FreeDVDVideoConverter));
 			Shell.Start(sb.ToString(), "");
 		}

@@ -36,12 +36,12 @@ namespace FreeVideoToApp
             // Both values are cast to string, so a non-string result throws InvalidCastException;
             // a null one is joined as empty. Any exception thrown here surfaces as
             // TypeInitializationException, and Main stays unusable for the rest of the process.
-            iTunesPlaylistEnabled_PN = (string)ConcatStrings(Controller.UI_EN, s1pqk6KiSt3bhKGjwI.wUAbfCRasY0U2DVe2f.spXB5k4YS(7628));
+            iTunesPlaylistEnabled_PN = (string)ConcatStrings(Controller.UI_EN, HiddenStrings.StringTable.Lookup(7628));
         }
 
         internal static void InitializeModule()
         {
-            yOanlfemwKvgQ0CFQM.YjsPnK6z0UUlC();
+            ObfuscatorRuntime.Initialize();
         }
 
         internal static Type TypeFromHandle(RuntimeTypeHandle handle)
