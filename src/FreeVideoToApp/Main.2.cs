@@ -34,31 +34,31 @@ namespace FreeVideoToApp
                 // Assumes the sender is a ConversionItem; any other sender makes item null and the
                 // next line throws.
                 info = item.Info as ConversionInfo;
-                J88BslJoUP.SetTempPath(GetOutputDirectory());
+                tagsWriter.SetTempPath(GetOutputDirectory());
                 if (legacyDvsProgId == Programs.ID.FreeVideoToAndroidConverter)
-                    J88BslJoUP.SetOptions(true);
-                J88BslJoUP.Write(item.OutFileName, info);
+                    tagsWriter.SetOptions(true);
+                tagsWriter.Write(item.OutFileName, info);
             }
             if (Log.IsTraceEnabled)
                 Log.Trace("Received Item completed event");
             // Passes true as the last argument when the item's state carries error info.
-            n.DoAction(Defs.ACT.OnItemComplete, null, UPdBQIDSCv[e.Index], e.State as BasicErrorInfo != null);
+            extender.DoAction(Defs.ACT.OnItemComplete, null, conversionItems[e.Index], e.State as BasicErrorInfo != null);
             stateError = e.State as BasicErrorInfo;
             if (stateError != null)
             {
                 // Removes both the in-progress line and the line naming the current file, so the
                 // error line can take the file's place.
-                sEbB8w9JXt.RemoveLastProcessString();
-                sEbB8w9JXt.RemoveLastProcessString();
-                errorText = new System.Text.StringBuilder(UPdBQIDSCv[e.Index].FileName);
+                conversionProgressForm.RemoveLastProcessString();
+                conversionProgressForm.RemoveLastProcessString();
+                errorText = new System.Text.StringBuilder(conversionItems[e.Index].FileName);
                 exception = stateError.Exc as MediaConverterException;
                 if (exception != null && exception.Code == (int)DVSConverterError.INVALID_PRESET)
                     errorText.AppendFormat(" - Error: {0}", Resources.ERROR_CONVERT_REASON);
-                sEbB8w9JXt.AddProcessString(new ProcessingString(errorText.ToString(),
-                    sEbB8w9JXt.GetColor(ProgressColorKind.Error)));
+                conversionProgressForm.AddProcessString(new ProcessingString(errorText.ToString(),
+                    conversionProgressForm.GetColor(ProgressColorKind.Error)));
                 // Re-adds the in-progress line so that the next progress update has a line to
                 // remove.
-                sEbB8w9JXt.AddProcessString(new ProcessingString(ProcessingString.StringKind.InProgress));
+                conversionProgressForm.AddProcessString(new ProcessingString(ProcessingString.StringKind.InProgress));
             }
             if (Log.IsTraceEnabled)
                 Log.Trace("Item completed event processed");
@@ -76,11 +76,11 @@ namespace FreeVideoToApp
 
             // Drops the trailing in-progress line before naming the file that is now current, then
             // adds it back, so exactly one in-progress line stays last.
-            sEbB8w9JXt.RemoveLastProcessString();
-            sEbB8w9JXt.SetProgress(1);
-            sEbB8w9JXt.AddProcessString(new ProcessingString(UPdBQIDSCv[e.Value].FileName,
-                sEbB8w9JXt.GetColor(ProgressColorKind.Current)));
-            sEbB8w9JXt.AddProcessString(new ProcessingString(ProcessingString.StringKind.InProgress));
+            conversionProgressForm.RemoveLastProcessString();
+            conversionProgressForm.SetProgress(1);
+            conversionProgressForm.AddProcessString(new ProcessingString(conversionItems[e.Value].FileName,
+                conversionProgressForm.GetColor(ProgressColorKind.Current)));
+            conversionProgressForm.AddProcessString(new ProcessingString(ProcessingString.StringKind.InProgress));
         }
 
         private void OnAppFinished(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
@@ -93,7 +93,7 @@ namespace FreeVideoToApp
             System.Text.StringBuilder errorText = null;
             if (Log.IsTraceEnabled)
                 Log.Trace("Convert process completed");
-            sEbB8w9JXt.RemoveLastProcessString();
+            conversionProgressForm.RemoveLastProcessString();
             Text = GetAppTitleWithVersion();
             ChangeProgressState(UIProgressState.NoProgress);
             // On cancel the progress window is cleared, and no sound, count or extension
@@ -126,18 +126,18 @@ namespace FreeVideoToApp
             Functions.PlayFinishSound(sound);
             if (Log.IsTraceEnabled)
                 Log.Trace("Finishing audio converter plugin");
-            n.DoAction(Defs.ACT.OnAllItemsComplete, null,
+            extender.DoAction(Defs.ACT.OnAllItemsComplete, null,
                 new Point(GetSelectedPreset().VideoWidth, GetSelectedPreset().VideoHeight), null);
             if (Log.IsTraceEnabled)
                 Log.Trace("Extender post convert is processing.");
-            n.DoAction(Defs.ACT.PostConvert, this, GetOutputDirectory(), cErrorsCount);
-            completed = n.Get(Defs.PN.Completed);
+            extender.DoAction(Defs.ACT.PostConvert, this, GetOutputDirectory(), cErrorsCount);
+            completed = extender.Get(Defs.PN.Completed);
             // Auto-close requires the existing flag and a boxed true from the extender; a null or
             // missing value turns it off.
-            CQsBAhNkIg = CQsBAhNkIg && completed != null && (bool)completed;
+            closeWhenCompleted = closeWhenCompleted && completed != null && (bool)completed;
             // When the shutdown option is 1, shutdown starts before the summary lines are added,
             // so the summary and auto-close steps never run.
-            if (qteBHjcJxq.Get(Defs.PN.ShutDown, 0) == 1)
+            if (appProps.Get(Defs.PN.ShutDown, 0) == 1)
             {
                 GetProgressForm().HideAndClear();
                 if (Log.IsTraceEnabled) Log.Trace("Shutdown timer activation");
@@ -156,7 +156,7 @@ namespace FreeVideoToApp
                 GetProgressForm().AddProcessString(Resources.CONVERT_COMPLETED_ERR, FormProgress.CommonIcons.Error,
                     GetProgressForm().GetColor(ProgressColorKind.Error));
             GetProgressForm().DisplayMode = ProgressDisplayMode.Completed;
-            if (CQsBAhNkIg)
+            if (closeWhenCompleted)
             {
                 GetProgressForm().HideAndClear();
                 if (Log.IsTraceEnabled)
@@ -179,8 +179,8 @@ namespace FreeVideoToApp
                 BeginInvoke(dlgt, value);
                 return;
             }
-            EYFBW5UR1U = 0;
-            s = value;
+            finishTimerElapsed = 0;
+            finishTimerLimit = value;
             timer2.Enabled = true;
         }
         #endregion
@@ -193,9 +193,9 @@ namespace FreeVideoToApp
             // Keeps the current selection so that rebuilding the list does not move it.
             n = comboBox.SelectedIndex;
             comboBox.Items.Clear();
-            foreach (string category in m.Categories)
+            foreach (string category in presetCollection.Categories)
             {
-                localized = S9fBPVoV8I.GetString(category);
+                localized = mainResources.GetString(category);
                 comboBox.Items.Add(string.IsNullOrEmpty(localized) ? category : localized);
             }
             // With nothing selected, falls back to the stored last category index.
@@ -203,7 +203,7 @@ namespace FreeVideoToApp
                 n = GetProvider().Get(Defs.PN.LastCategoryIndex, comboBox.SelectedIndex);
             // An out-of-range or missing index selects the default category instead.
             if (n >= comboBox.Items.Count || n == -1)
-                comboBox.SelectedIndex = GetCategoryIndex(m.DefaultCategory);
+                comboBox.SelectedIndex = GetCategoryIndex(presetCollection.DefaultCategory);
             else
                 comboBox.SelectedIndex = n;
         }
@@ -215,14 +215,14 @@ namespace FreeVideoToApp
             int lastIndex;
             // An index past the category count wraps to the first category; -1 means no category
             // is chosen and leaves the list as it is.
-            if (index >= m.Categories.Count)
+            if (index >= presetCollection.Categories.Count)
                 index = 0;
             if (index == -1)
                 return;
             oldIndex = doubleCombo.SelectedIndex;
-            si = m.Categories[index];
+            si = presetCollection.Categories[index];
             presets = new List<Preset>();
-            foreach (Preset p in m.Presets)
+            foreach (Preset p in presetCollection.Presets)
                 if (p.Category == si)
                     presets.Add(p);
             doubleCombo.SetItems(GuiLib.CreateCustomItemsList(presets));
@@ -246,7 +246,7 @@ namespace FreeVideoToApp
         }
         private int GetCategoryIndex(string category)
         {
-            return m.Categories.IndexOf(category);
+            return presetCollection.Categories.IndexOf(category);
         }
         #endregion
     }

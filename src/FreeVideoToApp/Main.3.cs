@@ -32,9 +32,9 @@ namespace FreeVideoToApp
 				Log.Trace(string.Concat("Culture changed for ", culture));
 			}
 			Text = GetAppTitleWithVersion();
-			if (this.U7eBh1OXgs.Initialized)
+			if (this.layoutAdjuster.Initialized)
 			{
-				this.U7eBh1OXgs.AdjustFormatCombo(m.Categories.Count == 1 && m.Categories[0] == HiddenStrings.StringTable.Lookup(2560));
+				this.layoutAdjuster.AdjustFormatCombo(presetCollection.Categories.Count == 1 && presetCollection.Categories[0] == HiddenStrings.StringTable.Lookup(2560));
 			}
 			GetProgressForm().SetCaptionBase(Res.GetString("uiProgressDlgTitleConverting"), true);
 			// The handler is detached while UpdateLists runs and attached again afterwards, so the
@@ -42,16 +42,16 @@ namespace FreeVideoToApp
 			comboBox.SelectedIndexChanged -= new EventHandler(this.comboBoxCategory_SelectedIndexChanged);
 			UpdateLists();
 			comboBox.SelectedIndexChanged += new EventHandler(this.comboBoxCategory_SelectedIndexChanged);
-			if (this.U7eBh1OXgs.Initialized)
+			if (this.layoutAdjuster.Initialized)
 			{
-				this.U7eBh1OXgs.SetTheme(themeLoader.IsBorderless);
-				this.U7eBh1OXgs.AdjustOnDpiChange();
+				this.layoutAdjuster.SetTheme(themeLoader.IsBorderless);
+				this.layoutAdjuster.AdjustOnDpiChange();
 			}
 			if (Log.IsTraceEnabled)
 			{
 				Log.Trace(HiddenStrings.StringTable.Lookup(2566));
 			}
-			n.DoAction(Defs.ACT.OnCultureChanged, this, hasShown, null);
+			extender.DoAction(Defs.ACT.OnCultureChanged, this, hasShown, null);
 			// Running this only with items present refreshes text tied to the list after a culture
 			// change.
 			if (fileListView.Items.Count > 0)
@@ -84,7 +84,7 @@ namespace FreeVideoToApp
 			try
 			{
 				useItunesPlaylistCreation = IsItunesAllowed()
-					&& qteBHjcJxq.GetInt(Defs.PN.CreateITunesPlaylist.ToString()) == 1;
+					&& appProps.GetInt(Defs.PN.CreateITunesPlaylist.ToString()) == 1;
 			}
 			catch
 			{
@@ -106,9 +106,9 @@ namespace FreeVideoToApp
 			useItunesPlaylistCreation &= isMp3
 				|| GetSelectedPreset().Extension.ToLower() == HiddenStrings.StringTable.Lookup(2666);
 
-			sEbB8w9JXt = GetProgressForm();
-			sEbB8w9JXt.SetProgress(1);
-			sEbB8w9JXt.SetTotalProgress(1);
+			conversionProgressForm = GetProgressForm();
+			conversionProgressForm.SetProgress(1);
+			conversionProgressForm.SetTotalProgress(1);
 			Preset selectedPreset = GetSelectedPreset();
 			if (Log.IsInfoEnabled)
 			{
@@ -240,9 +240,9 @@ namespace FreeVideoToApp
 			}
 			try
 			{
-				num2 = EUJBkQwck5.Duration;
+				num2 = avConverter.Duration;
 				conversionInfo.Duration = num2;
-				conversionInfo.OriginalFrameRate = EUJBkQwck5.OriginalFrameRate;
+				conversionInfo.OriginalFrameRate = avConverter.OriginalFrameRate;
 			}
 			catch (Exception ex)
 			{
@@ -323,12 +323,12 @@ namespace FreeVideoToApp
 			// The Tag is replaced by a ConversionItem only after the tags are read; until then it
 			// holds no item for this row.
 			listViewItem.Tag = new ConversionItem(fileName, Path.GetFileName(fileName), conversionInfo, tracks);
-			GSlBZdBWoA = GetListViewItemIndex(listViewItem);
+			playedFileIndex = GetListViewItemIndex(listViewItem);
 			if (Log.IsTraceEnabled)
 			{
 				Log.Trace("~AddItemToList()");
 			}
-			n.DoAction(Defs.ACT.AddItem, this, null, null);
+			extender.DoAction(Defs.ACT.AddItem, this, null, null);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -336,19 +336,19 @@ namespace FreeVideoToApp
 		{
 			// The result is cached in a nullable field, so the install check runs once. A failing
 			// check is cached as false and not tried again.
-			if (pnUB0Ja87e != null)
+			if (itunesAllowed != null)
 			{
-				return (bool)pnUB0Ja87e;
+				return (bool)itunesAllowed;
 			}
-			pnUB0Ja87e = false;
+			itunesAllowed = false;
 			try
 			{
-				pnUB0Ja87e = iTunesHelper.IsITtunesInstalled;
+				itunesAllowed = iTunesHelper.IsITtunesInstalled;
 			}
 			catch
 			{
 			}
-			return (bool)pnUB0Ja87e;
+			return (bool)itunesAllowed;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -383,7 +383,7 @@ namespace FreeVideoToApp
 			int index = doubleCombo.IndexOf(selPreset);
 			if (index == -1)
 			{
-				index = m.Presets.IndexOf(selPreset);
+				index = presetCollection.Presets.IndexOf(selPreset);
 				if (index == -1)
 				{
 					return;

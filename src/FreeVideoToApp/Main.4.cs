@@ -31,7 +31,7 @@ namespace FreeVideoToApp
 
 			// The controller may complete the main action itself. A null result counts as not
 			// handled, and the normal conversion below then runs.
-			object actionResult = n.DoAction(Defs.ACT.OnMainAction, this, GetSelectedFileNames(), null);
+			object actionResult = extender.DoAction(Defs.ACT.OnMainAction, this, GetSelectedFileNames(), null);
 			bool mainActionResult = (null == actionResult) ? false : (bool) actionResult;
 
 			if (mainActionResult)
@@ -52,7 +52,7 @@ namespace FreeVideoToApp
 				ProgressDisplayMode.ProgressDetailed :
 				ProgressDisplayMode.ProgressSimple;
 
-			UPdBQIDSCv = GetConversionItems(false);
+			conversionItems = GetConversionItems(false);
 
 			StringBuilder sb = new StringBuilder();
 
@@ -62,7 +62,7 @@ namespace FreeVideoToApp
 				Log.Debug("OnBtnConvert: Conversion items created:");
 			}
 
-			foreach (ConversionItem ci in UPdBQIDSCv)
+			foreach (ConversionItem ci in conversionItems)
 			{
 				sb.Remove(0, sb.Length);
 				sb.AppendFormat("OutFile = {0}", ci.OutFileName);
@@ -85,20 +85,20 @@ namespace FreeVideoToApp
 			}
 			#endregion log block
 
-			n.DoAction(Defs.ACT.OnCreateConversionItems, this, UPdBQIDSCv, null);
+			extender.DoAction(Defs.ACT.OnCreateConversionItems, this, conversionItems, null);
 
 			// The controller may have changed the item list, so the mode is recomputed from the
 			// final count. For example, 3 items give the detailed view and 1 gives the simple
 			// view.
-			GetProgressForm().DisplayMode = (UPdBQIDSCv.Count > 1) ? 
+			GetProgressForm().DisplayMode = (conversionItems.Count > 1) ? 
 				ProgressDisplayMode.ProgressDetailed :
 				ProgressDisplayMode.ProgressSimple;
 
-			ConvertItems(UPdBQIDSCv);
+			ConvertItems(conversionItems);
 
 			GetProgressForm().ShowProgressForm(GetProgressOwner());
 			// The field holds the items only while this handler builds and hands them over.
-			UPdBQIDSCv = null;
+			conversionItems = null;
 		}
 
 		void OnBtnAdd(object sender, EventArgs e)
@@ -192,7 +192,7 @@ namespace FreeVideoToApp
 				fileListView.Select();
 				fileListView.Items[fileListView.Items.Count -1].Focused = true;
 				fileListView.EnsureVisible(fileListView.Items.Count -1);
-				U7eBh1OXgs.AdjustListView();
+				layoutAdjuster.AdjustListView();
 			}
 
 			Cursor.Current = Cursors.Default;
@@ -209,17 +209,17 @@ namespace FreeVideoToApp
 			}
 
 			// The controller is notified after every add attempt, even if nothing was added.
-			n.DoAction(Defs.ACT.ItemsChanged, this, null, null);
+			extender.DoAction(Defs.ACT.ItemsChanged, this, null, null);
 		}
 
 		private void UpdatePlayedFileIndex()
 		{
 			// The played index stays -1 unless exactly one row is selected.
-			GSlBZdBWoA = -1;
+			playedFileIndex = -1;
 
 			if (fileListView.Items.Count != 0 && fileListView.SelectedItems.Count == 1)
 			{
-				GSlBZdBWoA = fileListView.SelectedItems[0].Index;
+				playedFileIndex = fileListView.SelectedItems[0].Index;
 			}
 
 			UpdateAudioControls();
@@ -227,7 +227,7 @@ namespace FreeVideoToApp
 
 		private void UpdateAudioControls()
 		{
-			menuItem1.Text = r.IsOpen ? Resources.MENU_STOP : GetPlayMenuText();
+			menuItem1.Text = audioPlayer.IsOpen ? Resources.MENU_STOP : GetPlayMenuText();
 		}
 
 		private static string GetPlayMenuText()
@@ -275,7 +275,7 @@ namespace FreeVideoToApp
 			for (int i = 0; i < count; i++)
 			{
 				// The row being played is toggled through the play handler before it is removed.
-				if (r.FileName == fileListView.SelectedItems[0].Text)
+				if (audioPlayer.FileName == fileListView.SelectedItems[0].Text)
 				{
 					OnPlayClick(menuItem1, new EventArgs());
 				}
@@ -304,7 +304,7 @@ namespace FreeVideoToApp
 			fileListView.EndUpdate();
 			fileListView.Select();
 
-			U7eBh1OXgs.AdjustListView();
+			layoutAdjuster.AdjustListView();
 			UpdatePlayedFileIndex();
 
 			if (Log.IsTraceEnabled)
@@ -312,7 +312,7 @@ namespace FreeVideoToApp
 				Log.Trace("Main.OnBtnRemove: Requesting controller to continue with removed files...");
 			}
 
-			n.DoAction(Defs.ACT.ItemsChanged, this, null, null);
+			extender.DoAction(Defs.ACT.ItemsChanged, this, null, null);
 		}
 
 		private void OnStopAudio(object sender, EventArgs e)
@@ -324,12 +324,12 @@ namespace FreeVideoToApp
 			fileListView.Refresh(false);
 
 			// Closing is skipped when nothing is open, and the menu text is then left unchanged.
-			if (!r.IsOpen)
+			if (!audioPlayer.IsOpen)
 			{
 				return;
 			}
 
-			r.Close();
+			audioPlayer.Close();
 			menuItem1.Text = GetPlayMenuText();
 		}
 
@@ -351,7 +351,7 @@ namespace FreeVideoToApp
 		private void OnBtnClear(object sender, EventArgs e)
 		{
 			fileListView.Items.Clear();
-			U7eBh1OXgs.AdjustListView();
+			layoutAdjuster.AdjustListView();
 			UpdatePlayedFileIndex();
 		}
 

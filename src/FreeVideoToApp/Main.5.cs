@@ -107,7 +107,7 @@ namespace FreeVideoToApp
                     Log.Trace(Resources.IDS_TMR_PAINT_BUTTONS);
                     break;
             }
-            n.DoAction(ACT.CheckButtonsState, null, null, null);
+            extender.DoAction(ACT.CheckButtonsState, null, null, null);
         }
 
         private void OnTimerUpdateWaitPictureTick(object sender, EventArgs e)
@@ -133,7 +133,7 @@ namespace FreeVideoToApp
             {
                 fileListView.EnsureVisible(fileListView.Items.Count - 1);
             }
-            U7eBh1OXgs.AdjustListView();
+            layoutAdjuster.AdjustListView();
             UpdatePlayedFileIndex();
         }
 
@@ -223,13 +223,13 @@ namespace FreeVideoToApp
 
             categoryIndex = comboBox.SelectedIndex;
             presetIndex = doubleCombo.SelectedIndex;
-            xgpB2I5uqr.Set(presetEditor.CapabilityKey, GetConverter().GetCapability());
+            presetEditorProps.Set(presetEditor.CapabilityKey, GetConverter().GetCapability());
             // The extender is added only once and never for a DummyExtender.
-            if (!(n is DummyExtender) && !xgpB2I5uqr.ContainsKey(presetEditor.ExtenderKey))
+            if (!(extender is DummyExtender) && !presetEditorProps.ContainsKey(presetEditor.ExtenderKey))
             {
-                xgpB2I5uqr.Set(presetEditor.ExtenderKey, n);
+                presetEditorProps.Set(presetEditor.ExtenderKey, extender);
             }
-            presetEditor.Presets = m;
+            presetEditor.Presets = presetCollection;
 
             if (doubleCombo.SelectedItem != null)
             {
@@ -240,14 +240,14 @@ namespace FreeVideoToApp
                 preset = new Preset();
             }
 
-            if (presetEditor.ShowModal(this, xgpB2I5uqr, preset, out editedPreset))
+            if (presetEditor.ShowModal(this, presetEditorProps, preset, out editedPreset))
             {
-                m = presetEditor.Presets;
-                m.Save();
+                presetCollection = presetEditor.Presets;
+                presetCollection.Save();
                 UpdatePresetList(comboBox.SelectedIndex);
 
                 comboBox.Items.Clear();
-                foreach (string category in m.Categories)
+                foreach (string category in presetCollection.Categories)
                 {
                     comboBox.Items.Add(category);
                 }
@@ -285,9 +285,10 @@ namespace FreeVideoToApp
         private void OnFileTimerProgressTick(object sender, EventArgs e)
         {
             // Accumulates elapsed milliseconds by the timer's own interval; the window closes once
-            // the total exceeds s, e.g. 500 ms ticks with s = 3000 close on the seventh tick.
-            EYFBW5UR1U += (sender as Timer).Interval;
-            if (EYFBW5UR1U > s)
+            // the total exceeds finishTimerLimit, e.g. 500 ms ticks with a limit of 3000 close on the
+            // seventh tick.
+            finishTimerElapsed += (sender as Timer).Interval;
+            if (finishTimerElapsed > finishTimerLimit)
             {
                 Close();
             }

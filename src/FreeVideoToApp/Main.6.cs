@@ -30,14 +30,14 @@ namespace FreeVideoToApp
 			if (!IsNullOrEmpty(playlistEnabled)
 				&& playlistEnabled != HiddenStrings.StringTable.Lookup(4236)
 				&& playlistEnabled != HiddenStrings.StringTable.Lookup(4250))
-				qteBHjcJxq.Set(OptionsForm.ITunesInstalled_PN, IsItunesAllowed());
+				appProps.Set(OptionsForm.ITunesInstalled_PN, IsItunesAllowed());
 			else
-				qteBHjcJxq.Set(OptionsForm.ITunesInstalled_PN, false);
+				appProps.Set(OptionsForm.ITunesInstalled_PN, false);
 
-			qteBHjcJxq.Set(Defs.PN.AvailableThemes.ToString(), (object) availableThemes);
-			qteBHjcJxq.Set(Defs.PN.CurrentTheme.ToString(), (themeLoader != null) ? themeLoader.Name : "");
-			qteBHjcJxq.Set(Defs.PN.CurrentCulture.ToString(), locMgr.CurrentCulture);
-			qteBHjcJxq.Set(Defs.PN.VersionStr.ToString(), versionStr);
+			appProps.Set(Defs.PN.AvailableThemes.ToString(), (object) availableThemes);
+			appProps.Set(Defs.PN.CurrentTheme.ToString(), (themeLoader != null) ? themeLoader.Name : "");
+			appProps.Set(Defs.PN.CurrentCulture.ToString(), locMgr.CurrentCulture);
+			appProps.Set(Defs.PN.VersionStr.ToString(), versionStr);
 
 			GetOptionsForm();
 
@@ -46,16 +46,16 @@ namespace FreeVideoToApp
 
 			// BeforeConfigurationChanged and ConfigurationChanged bracket the dialog and both fire
 			// even when it is cancelled.
-			n.DoAction(Defs.ACT.BeforeConfigurationChanged, this, GetProvider(), null);
+			extender.DoAction(Defs.ACT.BeforeConfigurationChanged, this, GetProvider(), null);
 
 			// Settings are written to the registry only on OK.
-			if (GetOptionsForm().ShowModal(qteBHjcJxq) == DialogResult.OK)
-				((IPropsSaveToHelper) qteBHjcJxq).SaveTo(new RegistryPropsWriter(appRegKey));
+			if (GetOptionsForm().ShowModal(appProps) == DialogResult.OK)
+				((IPropsSaveToHelper) appProps).SaveTo(new RegistryPropsWriter(appRegKey));
 
 			if (Log.IsTraceEnabled)
 				Log.Trace(HiddenStrings.StringTable.Lookup(4346));
 
-			n.DoAction(Defs.ACT.ConfigurationChanged, this, GetProvider(), null);
+			extender.DoAction(Defs.ACT.ConfigurationChanged, this, GetProvider(), null);
 
 			if (Log.IsDebugEnabled)
 				Log.Debug(HiddenStrings.StringTable.Lookup(4424));
@@ -106,7 +106,7 @@ namespace FreeVideoToApp
 			// open player gets a stop caption, otherwise a play caption.
 			if (!AlnoZa.Utils.AudioFormat.IsPlayable(path))
 				menuItem1.Text = Resources.MENU_OPEN;
-			else if (r.IsOpen)
+			else if (audioPlayer.IsOpen)
 				menuItem1.Text = Resources.MENU_STOP;
 			else
 				menuItem1.Text = GetPlayMenuText();
@@ -218,22 +218,22 @@ namespace FreeVideoToApp
 			{
 				// Play acts as a toggle: if the player is already open, the click stops playback
 				// instead of starting the new file.
-				if (r.IsOpen)
+				if (audioPlayer.IsOpen)
 				{
-					r.Close();
+					audioPlayer.Close();
 					return;
 				}
-				r.Open(path);
+				audioPlayer.Open(path);
 				// Open can fail silently, so playback starts only if the player actually opened.
-				if (r.IsOpen)
-					r.Play(false);
+				if (audioPlayer.IsOpen)
+					audioPlayer.Play(false);
 				return;
 			}
 
 			// Files the player cannot handle are handed to the shell; any running playback is
 			// closed first.
-			if (r.IsOpen)
-				r.Close();
+			if (audioPlayer.IsOpen)
+				audioPlayer.Close();
 			Shell.Start(path, "");
 		}
 		#endregion

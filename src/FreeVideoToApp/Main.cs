@@ -22,48 +22,48 @@ namespace FreeVideoToApp
     public sealed partial class Main : DvsMain
     {
         private static string iTunesPlaylistEnabled_PN;
-        private LayoutAdjuster U7eBh1OXgs;
-        private IList<Control> qAZBUQlZT1;
-        private bool CsNBuCiPkf;
-        private AlnoZa.AVConverter.AVConverter EUJBkQwck5;
+        private LayoutAdjuster layoutAdjuster;
+        private IList<Control> relocatedControls;
+        private bool canCreateConverter;
+        private AlnoZa.AVConverter.AVConverter avConverter;
         private string qcxBflUyca;
-        private FormProgress CRVBwauxNq;
-        private FormProgress sEbB8w9JXt;
-        private MediaTagsWriter J88BslJoUP;
-        private IPresetEditor WIdBvHfN5E;
-        private PropsProvider xgpB2I5uqr;
-        private ToolTip DsFBlY223w;
-        private TagsForm QX2Bdch9nv;
-        private PropsProvider E62BCsymy8;
-        private NameFormatForm v66B17K73v;
-        private OptionsForm q;
-        private bool BCkBy8RJKu;
-        private IList<ConversionItem> UPdBQIDSCv;
-        private bool CQsBAhNkIg;
-        private PropsProvider qteBHjcJxq;
-        private int EYFBW5UR1U;
-        private int s;
-        private System.Resources.ResourceManager S9fBPVoV8I;
-        private int GSlBZdBWoA;
-        private bool? pnUB0Ja87e;
-        private IExtender n;
-        private AlnoZa.VideoFileToIPOD.PresetCollection m;
-        private AudioPlayer r;
+        private FormProgress progressForm;
+        private FormProgress conversionProgressForm;
+        private MediaTagsWriter tagsWriter;
+        private IPresetEditor presetEditorForm;
+        private PropsProvider presetEditorProps;
+        private ToolTip presetEditorToolTip;
+        private TagsForm tagsEditorForm;
+        private PropsProvider tagsFormProps;
+        private NameFormatForm nameFormatForm;
+        private OptionsForm optionsForm;
+        private bool visualStylesDisabled;
+        private IList<ConversionItem> conversionItems;
+        private bool closeWhenCompleted;
+        private PropsProvider appProps;
+        private int finishTimerElapsed;
+        private int finishTimerLimit;
+        private System.Resources.ResourceManager mainResources;
+        private int playedFileIndex;
+        private bool? itunesAllowed;
+        private IExtender extender;
+        private AlnoZa.VideoFileToIPOD.PresetCollection presetCollection;
+        private AudioPlayer audioPlayer;
 
         public Main()
         {
             InitializeComponent();
             appRegKey = Programs.VIDEO_TO_APP_REGISTRY_KEY;
-            m = new AlnoZa.VideoFileToIPOD.PresetCollection(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VideoPresets.xml"));
-            n = new DummyExtender();
-            r = new AudioPlayer();
+            presetCollection = new AlnoZa.VideoFileToIPOD.PresetCollection(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VideoPresets.xml"));
+            extender = new DummyExtender();
+            audioPlayer = new AudioPlayer();
             propman[PresetEditor_PN] = typeof(PresetEditorForm).AssemblyQualifiedName;
-            qteBHjcJxq = GetProvider();
-            S9fBPVoV8I = new System.Resources.ResourceManager(typeof(Main));
-            U7eBh1OXgs = new LayoutAdjuster();
-            U7eBh1OXgs.Init(this);
-            CsNBuCiPkf = true;
-            SetDialogFilter(openFileDialog, S9fBPVoV8I.GetString("openFileDialog.Filter"));
+            appProps = GetProvider();
+            mainResources = new System.Resources.ResourceManager(typeof(Main));
+            layoutAdjuster = new LayoutAdjuster();
+            layoutAdjuster.Init(this);
+            canCreateConverter = true;
+            SetDialogFilter(openFileDialog, mainResources.GetString("openFileDialog.Filter"));
             textBox.Text = GetProvider().Get(Defs.PN.OutputFolder.ToString(), FileUtils.GetOutputFolderPersonal(Application.ProductName));
             UpdateLists();
             Init(appRegKey);
@@ -79,7 +79,7 @@ namespace FreeVideoToApp
 
             // State is saved before the category and preset indexes are written, and all of it
             // before the base class handles closing.
-            n.DoAction(Defs.ACT.SaveState, (Form)null, null, null);
+            extender.DoAction(Defs.ACT.SaveState, (Form)null, null, null);
             OnCheckOutputFolder();
 
             // The provider may be missing; each write checks it again rather than failing on
@@ -105,7 +105,7 @@ namespace FreeVideoToApp
             // Relocation defaults to on when the property is absent.
             bool isRelocateControls = true;
             {
-                object val = n.Get(Defs.PN.IsRelocatingControlsEnabled);
+                object val = extender.Get(Defs.PN.IsRelocatingControlsEnabled);
                 if (val != null)
                 {
                     isRelocateControls = (bool)val;
@@ -116,25 +116,25 @@ namespace FreeVideoToApp
             {
                 // The list is built once; controls supplied later by the property are not picked
                 // up on later calls.
-                if (qAZBUQlZT1 == null)
+                if (relocatedControls == null)
                 {
-                    qAZBUQlZT1 = new List<Control>();
-                    qAZBUQlZT1.Add(this.textBox);
-                    qAZBUQlZT1.Add(this.button7);
-                    if (n != null)
+                    relocatedControls = new List<Control>();
+                    relocatedControls.Add(this.textBox);
+                    relocatedControls.Add(this.button7);
+                    if (extender != null)
                     {
-                        IList<Control> controlsToRelocate = n.Get(Defs.PN.RelocatedControls.ToString()) as IList<Control>;
+                        IList<Control> controlsToRelocate = extender.Get(Defs.PN.RelocatedControls.ToString()) as IList<Control>;
                         if (controlsToRelocate != null)
                         {
                             foreach (Control control in controlsToRelocate)
                             {
-                                qAZBUQlZT1.Add(control);
+                                relocatedControls.Add(control);
                             }
                         }
                     }
                 }
 
-                return qAZBUQlZT1;
+                return relocatedControls;
             }
 
             // When relocation is off a fresh empty list is returned, leaving the cached list
@@ -146,63 +146,63 @@ namespace FreeVideoToApp
         {
             // Requesting the converter before the init flag is set is treated as a programming
             // error, not as a lazy creation.
-            if (!CsNBuCiPkf)
+            if (!canCreateConverter)
             {
                 throw new InitException("AVConverter was initilized prior to its initialization");
             }
 
             // Created once and reused, so the four event handlers are attached only once per
             // converter.
-            if (EUJBkQwck5 == null)
+            if (avConverter == null)
             {
-                EUJBkQwck5 = new AlnoZa.AVConverter.AVConverter(DvsMain.Log);
+                avConverter = new AlnoZa.AVConverter.AVConverter(DvsMain.Log);
                 // The value passed to Init is withheld unless the application is activated.
-                EUJBkQwck5.Init(isActivated ? qcxBflUyca : null, false);
-                EUJBkQwck5.SetTempPath(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
+                avConverter.Init(isActivated ? qcxBflUyca : null, false);
+                avConverter.SetTempPath(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
 
-                EUJBkQwck5.ProgressChanged += this.OnProgressChanged;
-                EUJBkQwck5.Complete += this.OnAppFinished;
-                EUJBkQwck5.ItemProcessed += this.OnConvertItemFinished;
-                EUJBkQwck5.ProceedToNextItem += this.OnProgressChanged;
+                avConverter.ProgressChanged += this.OnProgressChanged;
+                avConverter.Complete += this.OnAppFinished;
+                avConverter.ItemProcessed += this.OnConvertItemFinished;
+                avConverter.ProceedToNextItem += this.OnProgressChanged;
 
                 // The progress form is created here if needed, so the converter is told the client
                 // is ready only after a progress display exists.
-                AddFormShown(GetProgressForm(), new EventHandler(EUJBkQwck5.ClientIsReadyToReceiveNotifications));
+                AddFormShown(GetProgressForm(), new EventHandler(avConverter.ClientIsReadyToReceiveNotifications));
             }
 
-            return EUJBkQwck5;
+            return avConverter;
         }
 
         private FormProgress GetProgressForm()
         {
-            if (null == CRVBwauxNq)
+            if (null == progressForm)
             {
-                CRVBwauxNq = new FormProgress(this.StopConversion, this);
-                CRVBwauxNq.ShowProgressInCaption = false;
-                AssignFormIcon(CRVBwauxNq, GetFormIcon(this));
-                locMgr.Add(CRVBwauxNq);
+                progressForm = new FormProgress(this.StopConversion, this);
+                progressForm.ShowProgressInCaption = false;
+                AssignFormIcon(progressForm, GetFormIcon(this));
+                locMgr.Add(progressForm);
             }
 
-            return CRVBwauxNq;
+            return progressForm;
         }
 
         private void StopConversion()
         {
-            EUJBkQwck5.Stop();
+            avConverter.Stop();
         }
 
         private IMediaTagsWriter GetTagsWriter()
         {
-            if (null == J88BslJoUP)
+            if (null == tagsWriter)
             {
-                J88BslJoUP = new MediaTagsWriter();
-                J88BslJoUP.Init(qcxBflUyca);
+                tagsWriter = new MediaTagsWriter();
+                tagsWriter.Init(qcxBflUyca);
             }
 
             // Returns null rather than an uninitialized writer, so callers must check for null.
-            if (null != J88BslJoUP && J88BslJoUP.Initialized)
+            if (null != tagsWriter && tagsWriter.Initialized)
             {
-                return J88BslJoUP;
+                return tagsWriter;
             }
 
             return null;
@@ -211,43 +211,43 @@ namespace FreeVideoToApp
         private AlnoZa.PresetEditor.IPresetEditor GetPresetEditor()
         {
             // Made once: the theme handler is subscribed and the editor registered only then.
-            if (null == WIdBvHfN5E)
+            if (null == presetEditorForm)
             {
-                WIdBvHfN5E = propman.GetCodeObject(DvsMain.PresetEditor_PN) as IPresetEditor;
+                presetEditorForm = propman.GetCodeObject(DvsMain.PresetEditor_PN) as IPresetEditor;
 
-                if (null != WIdBvHfN5E)
+                if (null != presetEditorForm)
                 {
-                    SystemThemeChangedEvent += (WIdBvHfN5E as ILocalizable).OnSystemThemeChanged;
-                    locMgr.Add(WIdBvHfN5E as ILocalizable);
-                    SetPresetEditorIcon(WIdBvHfN5E, GetFormIcon(this));
+                    SystemThemeChangedEvent += (presetEditorForm as ILocalizable).OnSystemThemeChanged;
+                    locMgr.Add(presetEditorForm as ILocalizable);
+                    SetPresetEditorIcon(presetEditorForm, GetFormIcon(this));
                 }
 
-                xgpB2I5uqr = new PropsProvider(new RegistryPropsReader(appRegKey));
-                DsFBlY223w = new ToolTip(this.components);
+                presetEditorProps = new PropsProvider(new RegistryPropsReader(appRegKey));
+                presetEditorToolTip = new ToolTip(this.components);
             }
 
-            return WIdBvHfN5E;
+            return presetEditorForm;
         }
 
         private OptionsForm GetOptionsForm()
         {
-            if (null == q)
+            if (null == optionsForm)
             {
-                q = new OptionsForm(this);
-                AssignFormIcon(q, GetFormIcon(this));
+                optionsForm = new OptionsForm(this);
+                AssignFormIcon(optionsForm, GetFormIcon(this));
 
-                q.CultureChanged += this.OnOptionsCultureChanged;
-                q.AppThemeChanged += this.OnOptionsThemeChanged;
-                q.CheckUpdatesClicked += this.OnCheckUpdatesClicked;
+                optionsForm.CultureChanged += this.OnOptionsCultureChanged;
+                optionsForm.AppThemeChanged += this.OnOptionsThemeChanged;
+                optionsForm.CheckUpdatesClicked += this.OnCheckUpdatesClicked;
 
                 DvsMain.Log.Trace("Creating options form");
 
-                n.DoAction(Defs.ACT.ModifyOptionsForm, q, null, null);
+                extender.DoAction(Defs.ACT.ModifyOptionsForm, optionsForm, null, null);
 
-                locMgr.Add(q);
+                locMgr.Add(optionsForm);
             }
 
-            return q;
+            return optionsForm;
         }
 
         private bool HasNoTaggableItems
@@ -268,30 +268,30 @@ namespace FreeVideoToApp
 
         private AlnoZa.DialogForms.TagsForm GetTagsForm()
         {
-            if (null == QX2Bdch9nv)
+            if (null == tagsEditorForm)
             {
-                QX2Bdch9nv = new TagsForm();
+                tagsEditorForm = new TagsForm();
 
-                AssignFormIcon(QX2Bdch9nv, GetFormIcon(this));
-                locMgr.Add(QX2Bdch9nv);
+                AssignFormIcon(tagsEditorForm, GetFormIcon(this));
+                locMgr.Add(tagsEditorForm);
 
-                E62BCsymy8 = new PropsProvider(new RegistryPropsReader(appRegKey));
+                tagsFormProps = new PropsProvider(new RegistryPropsReader(appRegKey));
             }
 
-            return QX2Bdch9nv;
+            return tagsEditorForm;
         }
 
         private AlnoZa.DialogForms.NameFormatForm GetNameFormatForm()
         {
-            if (null == v66B17K73v)
+            if (null == nameFormatForm)
             {
-                v66B17K73v = new NameFormatForm("MainFormSectionName", this.appRegKey, false);
+                nameFormatForm = new NameFormatForm("MainFormSectionName", this.appRegKey, false);
 
-                AssignFormIcon(v66B17K73v, GetFormIcon(this));
-                locMgr.Add(v66B17K73v);
+                AssignFormIcon(nameFormatForm, GetFormIcon(this));
+                locMgr.Add(nameFormatForm);
             }
 
-            return v66B17K73v;
+            return nameFormatForm;
         }
 
         public override void OnSystemThemeChanged(bool visualStylesEnabled)
@@ -303,13 +303,13 @@ namespace FreeVideoToApp
 
             // Follows the base class's visual styles flag, which the base call just above may have
             // updated.
-            this.BCkBy8RJKu = !this.visualStylesEnabled;
+            this.visualStylesDisabled = !this.visualStylesEnabled;
 
             // Adjusted only once initialized, since a theme change can arrive before setup
             // finishes.
-            if (U7eBh1OXgs.Initialized)
+            if (layoutAdjuster.Initialized)
             {
-                U7eBh1OXgs.Adjust(themeLoader.IsBorderless, true);
+                layoutAdjuster.Adjust(themeLoader.IsBorderless, true);
             }
 
             SetTheme(false);
@@ -352,11 +352,11 @@ namespace FreeVideoToApp
             // Value is truncated to int.
             if (!state.IsTotal)
             {
-                sEbB8w9JXt.SetProgress((int)state.Value);
+                conversionProgressForm.SetProgress((int)state.Value);
             }
             else
             {
-                sEbB8w9JXt.SetTotalProgress((int)state.Value);
+                conversionProgressForm.SetTotalProgress((int)state.Value);
             }
         }
 

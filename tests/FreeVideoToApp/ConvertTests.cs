@@ -29,7 +29,7 @@ namespace Tests.FreeVideoToAppTests
             nameFormat.SetValue("NamePrefix", "new");
             form.Show();
             Field<TextBox>(form, "textBox").Text = output;
-            Field<PropsProvider>(form, "qteBHjcJxq").Set(Defs.PN.ShutDown, 0);
+            Field<PropsProvider>(form, "appProps").Set(Defs.PN.ShutDown, 0);
         }
 
         public void Dispose()
@@ -44,7 +44,7 @@ namespace Tests.FreeVideoToAppTests
 
         private ConversionItem[] Add(string preset, params string[] files)
         {
-            Call(form, "SelectPreset", Field<PresetCollection>(form, "m").Presets.First(p => p.Name == preset));
+            Call(form, "SelectPreset", Field<PresetCollection>(form, "presetCollection").Presets.First(p => p.Name == preset));
             Call(form, "AddItems", files.ToList());
             return Field<ListView>(form, "fileListView").Items.Cast<ListViewItem>().Select(i => (ConversionItem)i.Tag).ToArray();
         }

@@ -122,10 +122,10 @@ namespace Tests.FreeVideoToAppTests
             Add(a, b);
             Select(0);
             On("OnPlayClick");
-            Assert.True(Field<AudioPlayer>(form, "r").IsPlaying);
+            Assert.True(Field<AudioPlayer>(form, "audioPlayer").IsPlaying);
             On("OnBtnRemove");
             Assert.Equal(new[] { "b.mp3|00:00:01" }, Rows());
-            Assert.False(Field<AudioPlayer>(form, "r").IsOpen);
+            Assert.False(Field<AudioPlayer>(form, "audioPlayer").IsOpen);
             On("OnBtnClear");
             Assert.Empty(Rows());
         }
@@ -213,7 +213,7 @@ namespace Tests.FreeVideoToAppTests
             Assert.True(play.Available);
             Assert.Equal("Stop", play.Text);
             Call(form, "OnPlayClick", play, EventArgs.Empty);
-            Assert.False(Field<AudioPlayer>(form, "r").IsOpen);
+            Assert.False(Field<AudioPlayer>(form, "audioPlayer").IsOpen);
             Select(0);
             Call(form, "OnContextMenuOpening", null, new CancelEventArgs());
             Assert.Equal("Open", play.Text);
