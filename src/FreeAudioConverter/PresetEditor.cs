@@ -115,7 +115,7 @@ namespace FreeAudioConverter
             this.defaultProfileFiles[6] = Path.Combine(FileUtils.ProfilesFolder, "default_ogg.pro");
             this.defaultProfileFiles[7] = Path.Combine(FileUtils.ProfilesFolder, "default_flac.pro");
 
-            long[,] aaryFre = new long[6, 12];
+            long[,] bitrateTable = new long[6, 12];
 
             // This raises presetComboBox_SelectedIndexChanged. Its guard skips the update because
             // the bitrate list is still empty at this point.
@@ -124,45 +124,45 @@ namespace FreeAudioConverter
             switch (audioFormat)
             {
                 case 0:
-                    aaryFre = BitrateTables.Audio.Mp3;
+                    bitrateTable = BitrateTables.Audio.Mp3;
                     break;
 
                 case 1:
-                    aaryFre = BitrateTables.Audio.Common;
+                    bitrateTable = BitrateTables.Audio.Common;
                     break;
 
                 case 2:
-                    aaryFre = BitrateTables.Audio.Common;
+                    bitrateTable = BitrateTables.Audio.Common;
                     break;
 
                 case 3:
-                    aaryFre = BitrateTables.Audio.Common;
+                    bitrateTable = BitrateTables.Audio.Common;
                     break;
 
                 case 4:
-                    aaryFre = BitrateTables.Audio.Wav;
+                    bitrateTable = BitrateTables.Audio.Wav;
                     break;
 
                 case 5:
-                    aaryFre = BitrateTables.Audio.Mp2;
+                    bitrateTable = BitrateTables.Audio.Mp2;
                     break;
 
                 case 6:
-                    aaryFre = BitrateTables.Audio.Common;
+                    bitrateTable = BitrateTables.Audio.Common;
                     break;
 
                 case 7:
-                    aaryFre = BitrateTables.Audio.Common;
+                    bitrateTable = BitrateTables.Audio.Common;
                     break;
             }
-            this.bitrates = aaryFre;
+            this.bitrates = bitrateTable;
             this.bitrateComboBox.Items.Clear();
             for (int i = 0; i < 12; i++)
             {
-                long num1 = 0L;
+                long bitrateKbps = 0L;
                 
-                // Formats 5, 6 and 7 get no bitrate choices. Num1 stays 0, so nothing is added and
-                // the bitrate controls are hidden.
+                // Formats 5, 6 and 7 get no bitrate choices. bitrateKbps stays 0, so nothing is added
+                // and the bitrate controls are hidden.
                 if ((this.audioFormat == 5) || (this.audioFormat == 6) || (this.audioFormat == 7))
                 {
                     this.bitrateComboBox.Visible = false;
@@ -172,11 +172,11 @@ namespace FreeAudioConverter
                 {
                     // Here the row is picked by audioFormat, not by sample rate. The list is
                     // rebuilt as soon as sampleRateComboBox.SelectedIndex is set below.
-                    num1 = this.bitrates[this.audioFormat, i];
+                    bitrateKbps = this.bitrates[this.audioFormat, i];
                 }
-                if (num1 != 0L)
+                if (bitrateKbps != 0L)
                 {
-                    this.bitrateComboBox.Items.Add(num1.ToString() + "kbps");
+                    this.bitrateComboBox.Items.Add(bitrateKbps.ToString() + "kbps");
                 }
                 SelectBitrate(this.userPreset);
             }
@@ -362,10 +362,10 @@ namespace FreeAudioConverter
                 // The bitrate row is chosen by the sample rate index, so the table needs at least
                 // as many rows as sampleRateComboBox has items. Zero entries mark bitrates that
                 // are not allowed and are skipped.
-                long num = this.bitrates[sampleRateComboBox.SelectedIndex, i];
-                if (num != 0)
+                long bitrateKbps = this.bitrates[sampleRateComboBox.SelectedIndex, i];
+                if (bitrateKbps != 0)
                 {
-                    bitrateComboBox.Items.Add(num.ToString() + "kbps");
+                    bitrateComboBox.Items.Add(bitrateKbps.ToString() + "kbps");
                 }
             }
             // The row in use needs at least one non-zero entry, or selecting index 0 throws.

@@ -210,7 +210,7 @@ namespace FreeVideoToApp
         private void UpdatePresetList(int index)
         {
             IList<Preset> presets;
-            string si;
+            string categoryName;
             int oldIndex;
             int lastIndex;
             // An index past the category count wraps to the first category; -1 means no category
@@ -220,10 +220,10 @@ namespace FreeVideoToApp
             if (index == -1)
                 return;
             oldIndex = doubleCombo.SelectedIndex;
-            si = presetCollection.Categories[index];
+            categoryName = presetCollection.Categories[index];
             presets = new List<Preset>();
             foreach (Preset p in presetCollection.Presets)
-                if (p.Category == si)
+                if (p.Category == categoryName)
                     presets.Add(p);
             doubleCombo.SetItems(GuiLib.CreateCustomItemsList(presets));
             // Keeps the earlier preset position if it still fits; otherwise tries the stored last

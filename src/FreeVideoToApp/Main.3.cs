@@ -90,10 +90,10 @@ namespace FreeVideoToApp
 			{
 			}
 
-			bool flag = false;
+			bool itunesPlaylistEnabled = false;
 			try
 			{
-				flag = FormattingFunctions.IsTrueValue(propman[Main.iTunesPlaylistEnabled_PN]);
+				itunesPlaylistEnabled = FormattingFunctions.IsTrueValue(propman[Main.iTunesPlaylistEnabled_PN]);
 			}
 			catch
 			{
@@ -102,7 +102,7 @@ namespace FreeVideoToApp
 			// The playlist is created only when every condition holds: it is allowed, the setting
 			// is 1, the property is true, and the preset output matches. A failed read counts as
 			// off.
-			useItunesPlaylistCreation &= flag;
+			useItunesPlaylistCreation &= itunesPlaylistEnabled;
 			useItunesPlaylistCreation &= isMp3
 				|| GetSelectedPreset().Extension.ToLower() == HiddenStrings.StringTable.Lookup(2666);
 
@@ -188,24 +188,24 @@ namespace FreeVideoToApp
 			// A selected preset is required here; with no selection this is null and the loop
 			// throws on preset.Extension.
 			Preset preset = GetSelectedPreset();
-			List<string> list2 = new List<string>();
+			List<string> usedOutputNames = new List<string>();
 			if (selectedItemsOnly)
 			{
 				for (int i = 0; i < fileListView.SelectedItems.Count; i++)
 				{
-					list.Add(PreProcessConvertedItem(i, preset.Extension, selectedItemsOnly, list2));
+					list.Add(PreProcessConvertedItem(i, preset.Extension, selectedItemsOnly, usedOutputNames));
 					// Each base name is recorded only after that item is processed, so an item is
 					// checked against earlier items alone. list[i] is the item just added, since
 					// one item is appended per pass.
-					list2.Add(Path.GetFileNameWithoutExtension(list[i].OutFileName));
+					usedOutputNames.Add(Path.GetFileNameWithoutExtension(list[i].OutFileName));
 				}
 			}
 			else
 			{
-				for (int num2 = 0; num2 < fileListView.Items.Count; num2++)
+				for (int itemIndex = 0; itemIndex < fileListView.Items.Count; itemIndex++)
 				{
-					list.Add(PreProcessConvertedItem(num2, preset.Extension, selectedItemsOnly, list2));
-					list2.Add(Path.GetFileNameWithoutExtension(list[num2].OutFileName));
+					list.Add(PreProcessConvertedItem(itemIndex, preset.Extension, selectedItemsOnly, usedOutputNames));
+					usedOutputNames.Add(Path.GetFileNameWithoutExtension(list[itemIndex].OutFileName));
 				}
 			}
 			return list;
@@ -214,34 +214,34 @@ namespace FreeVideoToApp
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddItemToList(string fileName)
 		{
-			foreach (ListViewItem listViewItem2 in fileListView.Items)
+			foreach (ListViewItem existingItem in fileListView.Items)
 			{
 				// Duplicates are found by a case-insensitive compare of the full path with the
 				// Tag's string form.
-				if (string.Compare(listViewItem2.Tag.ToString(), fileName, true) == 0)
+				if (string.Compare(existingItem.Tag.ToString(), fileName, true) == 0)
 				{
 					throw new FileAdditionException("", FileAdditionException.ErrorTypeEnum.AlreadyExist);
 				}
 			}
 
 			GetConverter().Open(fileName);
-			double num2 = -1d;
+			double durationSeconds = -1d;
 			ConversionInfo conversionInfo = new ConversionInfo();
 			try
 			{
 				conversionInfo.SelectedVideoTrackId = GetConverter().FirstVideoTrackIndex;
 			}
-			catch (Exception ex2)
+			catch (Exception trackError)
 			{
 				if (Log.IsErrorEnabled)
 				{
-					Log.Error(string.Concat("\r\nSetting selected video track error:", ex2.Message));
+					Log.Error(string.Concat("\r\nSetting selected video track error:", trackError.Message));
 				}
 			}
 			try
 			{
-				num2 = avConverter.Duration;
-				conversionInfo.Duration = num2;
+				durationSeconds = avConverter.Duration;
+				conversionInfo.Duration = durationSeconds;
 				conversionInfo.OriginalFrameRate = avConverter.OriginalFrameRate;
 			}
 			catch (Exception ex)
@@ -255,7 +255,7 @@ namespace FreeVideoToApp
 			string text;
 			// -1 is the sentinel set before the duration read, so it stays only when reading
 			// Duration threw.
-			if (num2 == -1d)
+			if (durationSeconds == -1d)
 			{
 				text = HiddenStrings.StringTable.Lookup(2914);
 			}
@@ -265,15 +265,15 @@ namespace FreeVideoToApp
 				// 00:02:05.5000000. The first 8 characters keep "hh:mm:ss" and drop the fraction.
 				// TimeSpan.ToString only yields at least 8 characters below one day; at a day or
 				// more it starts with a day count, so the cut text is not hours.
-				TimeSpan duration = new TimeSpan((long)(num2 * Math.Pow(10d, 7d)));
+				TimeSpan duration = new TimeSpan((long)(durationSeconds * Math.Pow(10d, 7d)));
 				text = duration.ToString().Substring(0, 8);
 			}
 
 			if (Log.IsInfoEnabled)
 			{
 				StringBuilder message = new StringBuilder();
-				double num5 = new FileInfo(fileName).Length / 1024f / 1024f;
-				message.AppendFormat("\r\nFile3 added to list:\r\nfileName:{0}\r\nduration:{1}\r\nsize:{2}MB", fileName, num2.ToString(), num5);
+				double sizeMb = new FileInfo(fileName).Length / 1024f / 1024f;
+				message.AppendFormat("\r\nFile3 added to list:\r\nfileName:{0}\r\nduration:{1}\r\nsize:{2}MB", fileName, durationSeconds.ToString(), sizeMb);
 				Log.Info(message.ToString());
 			}
 
@@ -311,11 +311,11 @@ namespace FreeVideoToApp
 						conversionInfo.Year = tagsInfo.Year;
 					}
 				}
-				catch (Exception ex3)
+				catch (Exception tagsError)
 				{
 					if (Log.IsErrorEnabled)
 					{
-						Log.Error(string.Concat("\r\nGetting tags from file error:", ex3.Message));
+						Log.Error(string.Concat("\r\nGetting tags from file error:", tagsError.Message));
 					}
 				}
 			}

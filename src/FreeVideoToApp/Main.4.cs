@@ -47,8 +47,8 @@ namespace FreeVideoToApp
 
 			// This display mode is provisional and based on the selected rows only. It is set
 			// again once the conversion items exist.
-			bool changeByDragN = (fileListView.SelectedItems.Count > 1);
-			GetProgressForm().DisplayMode = changeByDragN ? 
+			bool manySelected = (fileListView.SelectedItems.Count > 1);
+			GetProgressForm().DisplayMode = manySelected ? 
 				ProgressDisplayMode.ProgressDetailed :
 				ProgressDisplayMode.ProgressSimple;
 
