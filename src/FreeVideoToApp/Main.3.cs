@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -24,7 +23,6 @@ namespace FreeVideoToApp
 {
 	public sealed partial class Main : DvsMain
 	{
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void SetCulture(string culture)
 		{
 			if (Log.IsTraceEnabled)
@@ -60,7 +58,6 @@ namespace FreeVideoToApp
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void SetTheme(bool createBackgrounds)
 		{
 			if (!themeLoader.Loaded)
@@ -72,7 +69,6 @@ namespace FreeVideoToApp
 			base.SetTheme(createBackgrounds);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ConvertItems(IList<ConversionItem> items)
 		{
 			if (Log.IsDebugEnabled)
@@ -121,8 +117,6 @@ namespace FreeVideoToApp
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		[System.Runtime.CompilerServices.SpecialName]
 		private Preset GetSelectedPreset()
 		{
 			if (doubleCombo.SelectedItem == null)
@@ -132,14 +126,12 @@ namespace FreeVideoToApp
 			return (doubleCombo.SelectedItem as CustomListItem<CustomListItemRow>).Object as Preset;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private ConversionItem ApplyDefaultOutFilename(ConversionItem conversionItem)
 		{
 			conversionItem.OutFileName = Path.Combine(GetOutputDirectory(), FileUtils.MakeSafeName(GetNameFormatForm().MakeName(Path.GetFileName(conversionItem.FileName), true)));
 			return conversionItem;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private ConversionItem PreProcessConvertedItem(int i, string extension, bool selectedItemsOnly, List<string> addedNames)
 		{
 			// With selectedItemsOnly, i indexes SelectedItems, otherwise Items, and the Tag must
@@ -170,7 +162,6 @@ namespace FreeVideoToApp
 			return conversionItem;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ApplyConvertedItems(IList<ConversionItem> items)
 		{
 			for (int i = 0; i < fileListView.SelectedItems.Count; i++)
@@ -181,7 +172,6 @@ namespace FreeVideoToApp
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private IList<ConversionItem> GetConversionItems(bool selectedItemsOnly)
 		{
 			List<ConversionItem> list = new List<ConversionItem>();
@@ -211,7 +201,6 @@ namespace FreeVideoToApp
 			return list;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddItemToList(string fileName)
 		{
 			foreach (ListViewItem existingItem in fileListView.Items)
@@ -331,7 +320,6 @@ namespace FreeVideoToApp
 			extender.DoAction(Defs.ACT.AddItem, this, null, null);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private bool IsItunesAllowed()
 		{
 			// The result is cached in a nullable field, so the install check runs once. A failing
@@ -351,12 +339,11 @@ namespace FreeVideoToApp
 			return (bool)itunesAllowed;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string GetMakenameExtension()
 		{
 			Preset selectedPreset = GetSelectedPreset();
 			string result;
-			if (selectedPreset != (Preset)null)
+			if (selectedPreset != null)
 			{
 				result = selectedPreset.Extension;
 			}
@@ -367,7 +354,6 @@ namespace FreeVideoToApp
 			return result;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private ConversionItem GetSelectedConversionItem()
 		{
 			if (fileListView.SelectedItems.Count != 1)
@@ -377,7 +363,6 @@ namespace FreeVideoToApp
 			return (ConversionItem)fileListView.SelectedItems[0].Tag;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SelectPreset(Preset selPreset)
 		{
 			int index = doubleCombo.IndexOf(selPreset);
@@ -397,7 +382,6 @@ namespace FreeVideoToApp
 			RefreshControl(doubleCombo);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void dlgPath_Click(object sender, EventArgs e)
 		{
 			if (folderBrowserDialog.ShowDialog() != DialogResult.OK)
@@ -408,7 +392,6 @@ namespace FreeVideoToApp
 			textBox.Focus();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void btnOpenFolder_Click(object sender, EventArgs e)
 		{
 			string text = GetOutputDirectory();

@@ -342,7 +342,7 @@ namespace FreeVideoToApp
 			}
 
 			int trackId = (int)(sender as ToolStripItem).Tag;
-			ConversionInfo info = (ConversionInfo) item.Info;
+			ConversionInfo info = item.Info;
 			info.SelectedAudioTrackIds[0] = trackId;
 
 			(sender as ToolStripMenuItem).Checked = true;

@@ -101,11 +101,9 @@ namespace FreeVideoToApp
 
         private void OnTimerFilesProgress(object sender, EventArgs e)
         {
-            switch (Log.IsTraceEnabled)
+            if (Log.IsTraceEnabled)
             {
-                case true:
-                    Log.Trace(Resources.IDS_TMR_PAINT_BUTTONS);
-                    break;
+                Log.Trace(Resources.IDS_TMR_PAINT_BUTTONS);
             }
             extender.DoAction(ACT.CheckButtonsState, null, null, null);
         }

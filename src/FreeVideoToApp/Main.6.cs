@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows.Forms;
 using AlnoZa.AppFx;
@@ -18,7 +17,6 @@ namespace FreeVideoToApp
 		#region Main menu (code for options)
 
 		/// <summary>Invokes settings dialog.</summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnOptionsClick(object sender, EventArgs e)
 		{
 			if (Log.IsDebugEnabled)
@@ -34,7 +32,7 @@ namespace FreeVideoToApp
 			else
 				appProps.Set(OptionsForm.ITunesInstalled_PN, false);
 
-			appProps.Set(Defs.PN.AvailableThemes.ToString(), (object) availableThemes);
+			appProps.Set(Defs.PN.AvailableThemes.ToString(), availableThemes);
 			appProps.Set(Defs.PN.CurrentTheme.ToString(), (themeLoader != null) ? themeLoader.Name : "");
 			appProps.Set(Defs.PN.CurrentCulture.ToString(), locMgr.CurrentCulture);
 			appProps.Set(Defs.PN.VersionStr.ToString(), versionStr);
@@ -50,7 +48,7 @@ namespace FreeVideoToApp
 
 			// Settings are written to the registry only on OK.
 			if (GetOptionsForm().ShowModal(appProps) == DialogResult.OK)
-				((IPropsSaveToHelper) appProps).SaveTo(new RegistryPropsWriter(appRegKey));
+				appProps.SaveTo(new RegistryPropsWriter(appRegKey));
 
 			if (Log.IsTraceEnabled)
 				Log.Trace(HiddenStrings.StringTable.Lookup(4346));
@@ -77,14 +75,12 @@ namespace FreeVideoToApp
 			UpdateChecker.CheckForUpdates();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnSaveWithExtensionClick(object sender, EventArgs e)
 		{
 			GetNameFormatForm().Extension = GetMakenameExtension();
 			GetNameFormatForm().ShowDialog(this);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnSelectedItemsDialogClick(object sender, EventArgs e)
 		{
 			IList<ConversionItem> cItems = GetConversionItems(true);
@@ -94,7 +90,6 @@ namespace FreeVideoToApp
 		#endregion
 
 		#region File list menu
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void UpdatePlayMenuItem(bool visible)
 		{
 			SetToolStripItemVisible(menuItem1, visible);
@@ -116,7 +111,6 @@ namespace FreeVideoToApp
 		#endregion
 
 		#region Context menus
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnContextMenuOpening(object sender, CancelEventArgs e)
 		{
 			SetToolStripItemVisible(separator3, GetSelectedItemsCount(GetSelectedListViewItems(fileListView)) == 1);
@@ -142,11 +136,11 @@ namespace FreeVideoToApp
 			// index, so the click handler can tell which track was picked.
 			foreach (TrackSet.BasicTrackInfo track in trackSet.Tracks)
 			{
-				ToolStripItem tsi = (ToolStripItem) menuItem2.DropDownItems.Add(track.Name, null, new EventHandler(OnAudioTrackClick));
-				tsi.Tag = (object) track.InternalIndex;
+				ToolStripItem tsi = menuItem2.DropDownItems.Add(track.Name, null, new EventHandler(OnAudioTrackClick));
+				tsi.Tag = track.InternalIndex;
 			}
 
-			ConversionInfo info = (ConversionInfo) item.Info;
+			ConversionInfo info = item.Info;
 			// With no selected track ids nothing is checked; otherwise only the first selected id
 			// is marked in the submenu.
 			if (info.SelectedAudioTrackIds.Count <= 0)
@@ -156,7 +150,6 @@ namespace FreeVideoToApp
 			sti.Checked = true;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnDvdVideoConverterClick(object sender, EventArgs e)
 		{
 			Process process = new Process();
@@ -172,7 +165,7 @@ namespace FreeVideoToApp
 			}
 
 			StringBuilder sb = new StringBuilder(Programs.CompanyRootUrl);
-			string lang = LocaleUtils.GetDvsLocaleId((string) System.Threading.Thread.CurrentThread.CurrentUICulture.Name, false);
+			string lang = LocaleUtils.GetDvsLocaleId(System.Threading.Thread.CurrentThread.CurrentUICulture.Name, false);
 			// The locale segment is added to the page address only when a locale id was found, so
 			// the default page is used for unknown cultures.
 			if (!IsNullOrEmpty(lang))
@@ -181,7 +174,6 @@ namespace FreeVideoToApp
 			Shell.Start(sb.ToString(), "");
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnRefreshItemsClick(object sender, EventArgs e)
 		{
 			IEnumerator enumerator = (IEnumerator) GetListViewItemsEnumerator(GetListViewItems(fileListView));
@@ -201,14 +193,12 @@ namespace FreeVideoToApp
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnTimerTick(object sender, EventArgs e)
 		{
 			timer1.Stop();
 			UpdateAudioControls();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnPlayClick(object sender, EventArgs e)
 		{
 			string path = (string) GetListViewItemText(GetListViewItemAt(GetListViewItems(fileListView), fileListView.SelectedIndices[0]));
@@ -238,18 +228,15 @@ namespace FreeVideoToApp
 		}
 		#endregion
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnRestartClick(object sender, EventArgs e)
 		{
 			Restart(true);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnEmptyClick(object sender, EventArgs e)
 		{
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnListMouseUp(object sender, MouseEventArgs e)
 		{
 			// On mouse-up with nothing selected in a non-empty list, the last row is selected.
@@ -260,7 +247,6 @@ namespace FreeVideoToApp
 			fileListView.SelectedIndices.Add(GetListViewItemCount(GetListViewItems(fileListView)) - 1);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Dispose(bool disposing)
 		{
 			// The field components is disposed only on explicit disposal, not from a finalizer.

@@ -79,19 +79,19 @@ namespace FreeVideoToApp
 
             // State is saved before the category and preset indexes are written, and all of it
             // before the base class handles closing.
-            extender.DoAction(Defs.ACT.SaveState, (Form)null, null, null);
+            extender.DoAction(Defs.ACT.SaveState, null, null, null);
             OnCheckOutputFolder();
 
             // The provider may be missing; each write checks it again rather than failing on
             // close.
             if (null != GetProvider())
             {
-                GetProvider().Set(Defs.PN.LastCategoryIndex, (object)GetSelectedIndex(comboBox));
+                GetProvider().Set(Defs.PN.LastCategoryIndex, GetSelectedIndex(comboBox));
             }
 
             if (null != GetProvider())
             {
-                GetProvider().Set(Defs.PN.LastPresetIndex, (object)GetSelectedIndex(doubleCombo));
+                GetProvider().Set(Defs.PN.LastPresetIndex, GetSelectedIndex(doubleCombo));
             }
 
             showOfferScreen = false;
